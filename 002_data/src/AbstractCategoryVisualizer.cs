@@ -1,0 +1,6 @@
+/// <summary>
+/// Base for visualisers of one word category; it adds nothing to AbstractVisualizer.
+/// </summary>
+public abstract class AbstractCategoryVisualizer : AbstractVisualizer
+{
+}

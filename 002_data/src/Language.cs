@@ -1,0 +1,5 @@
+[System.Serializable]
+public enum Language { 
+	Dutch,
+	German,
+	English };

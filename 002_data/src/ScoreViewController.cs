@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Spawns point popups over the words of a scored combo and keeps the top bar score texts current.
+/// </summary>
+public class ScoreViewController : MonoBehaviour
+{
+    public static ScoreViewController Instance { get; private set; }
+
+    public RectTransform scoreFXLayer;
+    public GameObject pointFXPrefab;
+
+    private List<GameObject> comboObjects = new List<GameObject>();
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        if (scoreFXLayer == null)
+        {
+            throw new UnityException("No linked score FX layer!");
+        }
+
+        if (pointFXPrefab == null)
+        {
+            throw new UnityException("No linked pointFX prefab!");
+        }
+
+        UpdateScoreDisplay();
+    }
+
+    public void InitializeScore()
+    {
+        comboObjects.Clear();
+        // Destroys every child of the FX layer, including popups still animating from the previous
+        // level.
+        RemovePointFX();
+        UpdateScoreDisplay();
+    }
+
+    public void AddScore(GameProgressStep gameProgressStep)
+    {
+        StartCoroutine(CreatePointFX(gameProgressStep));
+        UpdateScoreDisplay();
+    }
+
+    private void RemovePointFX()
+    {
+        // Iterates backwards so indices stay valid while children are being destroyed.
+        for (int i = scoreFXLayer.transform.childCount - 1; i >= 0; --i)
+        {
+            Destroy(scoreFXLayer.transform.GetChild(i).gameObject);
+        }
+    }
+
+    IEnumerator CreatePointFX(GameProgressStep gameProgressStep)
+    {
+        List<GameProgressData.WordDef> combo = gameProgressStep.WordCombo;
+        // Reads combo.Count before the null check below, so a null WordCombo throws here.
+        MultiplierController.Instance.SetMultiplier(combo.Count);
+
+        if (combo != null && combo.Count > 0)
+        {
+            PointFXController[] fxControllers = new PointFXController[combo.Count];
+            RectTransform[] comboWords = new RectTransform[combo.Count];
+            Vector3 comboWordCenterPosition = Vector3.zero;
+            float maxDistance = 0f;
+
+            // Walks from the last combo word to the first; the last word is the centre the ripple
+            // delays are measured from.
+            for (int i = combo.Count - 1; i >= 0; --i)
+            {
+                GameObject pointFX = Instantiate(pointFXPrefab);
+                if (combo[i] == null || combo[i].word == null)
+                {
+					// A missing word ends the whole loop; the popup just instantiated stays
+					// without a parent.
+					break;
+				}
+                pointFX.name = combo[i].word;
+                RectTransform pointRect = pointFX.GetComponent<RectTransform>();
+                pointRect.SetParent(scoreFXLayer, false);
+                GameObject wordInPoem = GameViewController.Instance.GetGameObjectOfWordInPoem(combo[i]);
+                pointRect.position = wordInPoem.GetComponent<RectTransform>().position;
+                fxControllers[i] = pointFX.GetComponent<PointFXController>();
+
+                if (i == combo.Count - 1)
+                {
+                    comboWordCenterPosition = pointRect.position;
+                }
+                comboWords[i] = pointRect;
+                maxDistance = Mathf.Max(maxDistance, (comboWordCenterPosition - pointRect.position).magnitude);
+                // maxDistance grows as the loop goes, so it scales against the farthest word seen
+                // so far, not over the whole combo. With one word it is 0 and the delay is forced
+                // to 0 to avoid dividing by zero.
+                float distanceToCenterToDelayPercentage = combo.Count == 1 ? 0 : (1f/maxDistance);
+
+                var randomInterval = UnityEngine.Random.Range(0.08f, 0.17f);
+                // Staggers spawns by a random 0.08 to 0.17 s; the popup's Start, and so AnimateUp,
+                // runs during this wait.
+                yield return new WaitForSeconds(randomInterval);
+
+                float distanceToCenter = (fxControllers[i].gameObject.GetRectTransform().position - comboWordCenterPosition).magnitude;
+
+                // Example: at distance 50, maxDistance 100 and a total time of 1 s, the delay is
+                // 0.5 s.
+                float time = distanceToCenterToDelayPercentage * distanceToCenter * PointFXSettings.Instance.ComboRippleTotalTime;
+                // The first word handled gets combo index 0, which keeps the iTween names of its
+                // popups unique.
+                fxControllers[i].AnimatePlus("+1", combo.Count - i - 1, time);
+
+                //Play plus sound
+                fxControllers[i].GetComponent<AudioSource>().enabled = true;
+                fxControllers[i].GetComponent<AudioSource>().Play();
+            }
+        }
+    }
+
+    public void UpdateScoreDisplay()
+    {
+        TopMenuBarView.Instance.ScoreText.text = string.Format("{0}", AppProgress.Instance.currentLevelProgress.GetInProgressCurrentScore());
+        TopMenuBarView.Instance.TotalScoreText.text = string.Format("{0}", AppProgress.Instance.GetTotalScore());
+    }
+}
