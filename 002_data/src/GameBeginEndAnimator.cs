@@ -90,7 +90,7 @@ public class GameBeginEndAnimator : MonoBehaviour
 		PoemSizeController.Instance.ZoomToFit ();
 	}
 	private void nullfunc(float p){
-		if (PoemSizeController.Instance.scaleTweenStatus == PoemSizeController.ScaleTweenStatus.NOTWEENING) {
+		if (PoemSizeController.Instance.scaleTweenStatus == PoemSizeController.ScaleTweenStatus.Inactive) {
 			PoemSizeController.Instance.ZoomToFit();
 		}
 	}

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Kongregate.Scripts.KongregateAPI;
-using Runtime_Scripts.Analytics;
-using Runtime_Scripts.Analytics.Data;
 using UnityEngine;
-using Word_Slots.Scripts.Element.Poem;
-using Word_Slots.Scripts.Element.Poem.WordSlot;
 
 /// <summary>
 /// Holds one ProgressData per language for the poem named by poemSupplier; every getter and setter

@@ -138,6 +138,7 @@ public class PoemToContainers : MonoBehaviour
             UnityEngine.Debug.LogError(string.Format("WARNING: no viz ({0})", ne.ToString().Substring(0,60)+"..."));
         }
         
+        if (UserActionLogger.Instance != null) UserActionLogger.Instance.Stats_PuzzleRestarted();
         RebuildLevel();
     }
 
@@ -314,7 +315,7 @@ public class PoemToContainers : MonoBehaviour
                        
                         wordContainer.name =
                             wordVO.Word + (isGivenWord ? string.Empty : " [SLOT]");
-                        wordContainer.GetComponent<WordData>().Init(poemVO, wordVO, isGivenWord ? WordData.Status.GivenWord : WordData.Status.WordIsSlot);
+                        wordContainer.GetComponent<WordData>().Init(poemVO, wordVO, isGivenWord ? WordData.Status.WordInPoemCorrect : WordData.Status.WordIsSlot);
                         // Hidden at first; the begin animation makes the words visible.
                         wordContainer.GetComponent<WordRenderController>().SetVisible(false);
 

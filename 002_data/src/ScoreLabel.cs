@@ -18,7 +18,7 @@ public class ScoreLabel : MonoBehaviour
     void Start()
     {
         Debug.Log(GameManagerZaldetor.Instance.GetComponent<LanguageManager>());
-        if (GameManagerZaldetor.Instance.GetComponent<LanguageManager>().currentLanguage == SUPPORTED_LANGUAGE.nl)
+        if (GameManagerZaldetor.Instance.GetComponent<LanguageManager>().currentLanguage == Language.Dutch)
             changeLang("NL");
         else
             changeLang("DE");

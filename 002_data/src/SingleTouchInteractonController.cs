@@ -1,5 +1,4 @@
 using UnityEngine;
-using data.gamesetup;
 
 /// <summary>
 /// Global lock that lets one touch interaction own input at a time. Only WordDragging stores which

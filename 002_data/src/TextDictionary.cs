@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using data.categories;
-using data.levels;
 
 /// <summary>
 /// Dictionary class that contains all text data for multiple languages

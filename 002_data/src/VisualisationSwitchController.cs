@@ -89,7 +89,7 @@ public class VisualisationSwitchController : MonoBehaviour {
 			//update the game according to the new categoryType that is selected
 			GameViewController.Instance.UpdateForCategorySwitch();
 		}
-		else if (TopMenuBarView.Instance.CurrentMode == TopMenuBarView.Mode.PoemSelect) {
+		else if (TopMenuBarView.Instance.CurrentMode == TopMenuBarView.Mode.LevelSelect) {
 			//update the game according to the new categoryType that is selected
 			PoemSelectView.Instance.UpdateVisualisations();
 		}

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using data;
 using data.categories;
 using UnityEngine;
-using Rendering;
 using data.json;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using data;
 using data.categories;
-using Rendering;
 using UnityEngine;
 
 public class Visualizer_WoordLengte_Utils {

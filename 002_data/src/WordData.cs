@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.Assertions;
 using data;
-using media;
 using gamesetup;
-using shared;
 
 [ExecuteInEditMode]
 public class WordData : MonoBehaviour

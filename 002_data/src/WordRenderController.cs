@@ -524,11 +524,11 @@ public class WordRenderController : MonoBehaviour
 
         // Neighbour chunks that have not been set up yet become active spaces beside a correctly
         // placed word.
-        if (wordData.wordDataLeft != null && wordData.wordDataLeft.WordStatus == WordData.Status.Uninitialized)
+        if (wordData.wordDataLeft != null && wordData.wordDataLeft.WordStatus == WordData.Status.Undefined)
         {
             wordData.wordDataLeft.WordStatus = WordData.Status.SpaceChunkActive;
         }
-        if (wordData.wordDataRight != null && wordData.wordDataRight.WordStatus == WordData.Status.Uninitialized)
+        if (wordData.wordDataRight != null && wordData.wordDataRight.WordStatus == WordData.Status.Undefined)
         {
             wordData.wordDataRight.WordStatus = WordData.Status.SpaceChunkActive;
         }

@@ -1,4 +1,3 @@
-using Runtime_Scripts.Analytics;
 using UnityEngine;
 
 

@@ -1,0 +1,467 @@
+// The host's driver: loads a scene, runs the frame loop and plays the typed commands as the player's
+// screen, finger and keys. Program.cs reads the commands from stdin; tests call Execute directly.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class HostSession
+    {
+        /// <summary>Simulated time of one frame.</summary>
+        public float FrameTime = 1f / 30f;
+
+        /// <summary>Frames run after a tap, a key or a drag, so its effects show.</summary>
+        public int SettleFrames = 3;
+
+        /// <summary>Also report the game's plain Debug.Log lines (errors and exceptions are always reported).</summary>
+        public bool Verbose;
+
+        public PoemLibrary Poems { get; private set; }
+
+        /// <summary>True once the game (or the quit command) called Application.Quit.</summary>
+        public bool HasQuit { get { return Application.isQuitting; } }
+
+        readonly List<string> log = new List<string>();
+
+        /// <summary>Starts a fresh engine. Paths left null come from the environment variables or their
+        /// defaults under the working folder (see Application).</summary>
+        public HostSession(string persistentDataPath = null, string dataPath = null, string streamingAssetsPath = null, string poemFolder = null)
+        {
+            EngineLoop.Reset();
+            if (persistentDataPath != null || dataPath != null || streamingAssetsPath != null)
+            {
+                Application.SetPaths(
+                    persistentDataPath ?? Application.persistentDataPath,
+                    dataPath ?? Application.dataPath,
+                    streamingAssetsPath ?? (dataPath != null ? dataPath + "/StreamingAssets" : Application.streamingAssetsPath));
+            }
+            Debug.unityLogger.logEnabled = false;
+            Application.logMessageReceived -= OnLog;
+            Application.logMessageReceived += OnLog;
+            Poems = new PoemLibrary(poemFolder);
+            Scenes.RegisterAll(Poems);
+        }
+
+        void OnLog(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Log && !Verbose) return;
+            string prefix = type == LogType.Log ? "log: " : type == LogType.Warning ? "warning: " : type == LogType.Exception ? "EXCEPTION: " : "ERROR: ";
+            string line = prefix + message;
+            if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace))
+            {
+                var frames = stackTrace.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(4);
+                line += "\n    " + string.Join("\n    ", frames);
+            }
+            log.Add(line);
+        }
+
+        // ---------------------------------------------------------------- frames
+
+        /// <summary>Loads a scene at once (Unity's player loading its first scene) and runs a few frames.</summary>
+        public string Load(string scene)
+        {
+            if (!Scenes.Names.Contains(scene))
+                return "no scene named " + scene + " (scenes: " + string.Join(", ", Scenes.Names) + ")";
+            Guard(() => SceneManager.LoadSceneNow(scene));
+            Frames(SettleFrames);
+            return Report("loaded scene " + SceneManager.GetActiveScene().name);
+        }
+
+        public void Frame()
+        {
+            Guard(() => EngineLoop.Frame(FrameTime));
+        }
+
+        public void Frames(int n)
+        {
+            for (int i = 0; i < n; i++) Frame();
+        }
+
+        /// <summary>Frames until the simulated time has passed.</summary>
+        public void Run(float seconds)
+        {
+            int n = Mathf.Max(1, Mathf.CeilToInt(seconds / FrameTime - 1e-4f));
+            Frames(n);
+        }
+
+        void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                var inner = e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                OnLog(inner.GetType().FullName + ": " + inner.Message, inner.StackTrace, LogType.Exception);
+            }
+        }
+
+        string Report(string text)
+        {
+            var sb = new StringBuilder(text);
+            foreach (string line in log) sb.Append('\n').Append(line);
+            log.Clear();
+            return sb.ToString();
+        }
+
+        // ---------------------------------------------------------------- commands
+
+        public static readonly string Help =
+            "commands: show | tap NAME | tap X Y | hold NAME SECONDS | drag NAME TARGET | drag NAME X Y | key KEYCODE | " +
+            "wait SECONDS | screen W H | pinch FACTOR | quit   (NAME: object name or path; quote names with spaces)";
+
+        /// <summary>Runs one command line and returns what it did (or why it could not), followed by the
+        /// errors and exceptions the game logged meanwhile.</summary>
+        public string Execute(string commandLine)
+        {
+            List<string> args = Tokenize(commandLine);
+            if (args.Count == 0) return "";
+            string command = args[0].ToLowerInvariant();
+            args.RemoveAt(0);
+            string result;
+            try
+            {
+                result = Dispatch(command, args);
+            }
+            catch (Exception e)
+            {
+                result = "host error: " + e.GetType().Name + ": " + e.Message;
+            }
+            return Report(result);
+        }
+
+        string Dispatch(string command, List<string> args)
+        {
+            switch (command)
+            {
+                case "show": return Show();
+                case "tap": return Tap(args);
+                case "hold": return Hold(args);
+                case "drag": return Drag(args);
+                case "key": return Key(args);
+                case "wait": return Wait(args);
+                case "screen": return ScreenSize(args);
+                case "pinch": return Pinch(args);
+                case "quit": return Quit();
+                case "help": return Help;
+                default: return "unknown command '" + command + "'; " + Help;
+            }
+        }
+
+        string Wait(List<string> args)
+        {
+            if (args.Count != 1 || !TryFloat(args[0], out float seconds) || seconds < 0) return "usage: wait SECONDS";
+            Run(seconds);
+            return string.Format(CultureInfo.InvariantCulture, "waited {0:0.###} s (time {1:0.###})", seconds, Time.time);
+        }
+
+        string Key(List<string> args)
+        {
+            if (args.Count != 1) return "usage: key KEYCODE";
+            if (!Enum.TryParse(args[0], true, out KeyCode key) || int.TryParse(args[0], out _)) return "no key code named " + args[0];
+            Input.PressKey(key);
+            Frame();
+            Frames(SettleFrames);
+            return "pressed " + key;
+        }
+
+        string ScreenSize(List<string> args)
+        {
+            if (args.Count != 2 || !int.TryParse(args[0], out int w) || !int.TryParse(args[1], out int h) || w <= 0 || h <= 0)
+                return "usage: screen W H";
+            Screen.SetSize(w, h);
+            Frame();
+            return "screen " + Screen.width + " x " + Screen.height;
+        }
+
+        string Quit()
+        {
+            Guard(Application.Quit);
+            return "quit";
+        }
+
+        // ---------------------------------------------------------------- the finger
+
+        string Tap(List<string> args)
+        {
+            if (args.Count == 1 && Find(args[0]) == null && GUILayout.Drawn.Contains("button: " + args[0]))
+            {
+                GUILayout.Click(args[0]);
+                Frames(SettleFrames);
+                return "clicked the OnGUI button " + args[0];
+            }
+            if (!Target(args, "tap NAME | tap X Y", out GameObject go, out Vector2 pos, out string what, out int used) || used != args.Count)
+                return what ?? "usage: tap NAME | tap X Y";
+            Guard(() => PointerInput.Down(go, pos));
+            Frame();
+            Guard(() => PointerInput.Up(pos));
+            Frames(SettleFrames);
+            return "tapped " + what + NotInteractable(go);
+        }
+
+        string Hold(List<string> args)
+        {
+            if (!Target(args, "hold NAME SECONDS", out GameObject go, out Vector2 pos, out string what, out int used) ||
+                args.Count != used + 1 || !TryFloat(args[used], out float seconds))
+                return what ?? "usage: hold NAME SECONDS";
+            Guard(() => PointerInput.Down(go, pos));
+            Run(seconds);
+            Guard(() => PointerInput.Up(pos));
+            Frames(SettleFrames);
+            return string.Format(CultureInfo.InvariantCulture, "held {0} for {1:0.###} s", what, seconds) + NotInteractable(go);
+        }
+
+        string Drag(List<string> args)
+        {
+            if (!Target(args, "drag NAME TARGET", out GameObject go, out Vector2 from, out string what, out int used))
+                return what ?? "usage: drag NAME TARGET";
+            var rest = args.Skip(used).ToList();
+            if (!Target(rest, "drag NAME TARGET", out GameObject targetGo, out Vector2 to, out string targetWhat, out int used2) || used2 != rest.Count)
+                return targetWhat ?? "usage: drag NAME TARGET | drag NAME X Y";
+            const int steps = 12;
+            Guard(() => PointerInput.Down(go, from));
+            Frame();
+            for (int i = 1; i <= steps; i++)
+            {
+                Vector2 p = Vector2.Lerp(from, to, i / (float)steps);
+                Guard(() => PointerInput.Move(p));
+                Frame();
+            }
+            Guard(() => PointerInput.Up(to));
+            Frames(SettleFrames);
+            return "dragged " + what + " to " + targetWhat;
+        }
+
+        string Pinch(List<string> args)
+        {
+            if (args.Count != 1 || !TryFloat(args[0], out float factor) || factor <= 0) return "usage: pinch FACTOR";
+            const int steps = 10;
+            var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            float d0 = Mathf.Min(Screen.width, Screen.height) * 0.25f;
+            float d1 = d0 * factor;
+            Vector2 prev0 = centre, prev1 = centre;
+            for (int i = 0; i <= steps + 1; i++)
+            {
+                float d = i > steps ? d1 : Mathf.Lerp(d0, d1, i / (float)steps);
+                Vector2 p0 = centre - new Vector2(d / 2, 0), p1 = centre + new Vector2(d / 2, 0);
+                TouchPhase phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved;
+                Input.SetTouches(MakeTouch(10, p0, i == 0 ? Vector2.zero : p0 - prev0, phase),
+                                 MakeTouch(11, p1, i == 0 ? Vector2.zero : p1 - prev1, phase));
+                prev0 = p0;
+                prev1 = p1;
+                Frame();
+            }
+            Input.SetTouches();
+            Frames(SettleFrames);
+            return string.Format(CultureInfo.InvariantCulture, "pinched by {0:0.###} around ({1:0}, {2:0})", factor, centre.x, centre.y);
+        }
+
+        static Touch MakeTouch(int id, Vector2 position, Vector2 delta, TouchPhase phase)
+        {
+            var t = new Touch();
+            t.fingerId = id;
+            t.position = position;
+            t.deltaPosition = delta;
+            t.phase = phase;
+            return t;
+        }
+
+        static string NotInteractable(GameObject go)
+        {
+            var selectable = go.GetComponentInParent<Selectable>();
+            return selectable != null && !selectable.interactable ? " (not interactable)" : "";
+        }
+
+        /// <summary>Reads a NAME (one token) or a screen point (two numbers) from args.</summary>
+        bool Target(List<string> args, string usage, out GameObject go, out Vector2 pos, out string what, out int used)
+        {
+            go = null;
+            pos = Vector2.zero;
+            what = null;
+            used = 0;
+            if (args.Count == 0) return false;
+            if (args.Count >= 2 && TryFloat(args[0], out float x) && TryFloat(args[1], out float y))
+            {
+                pos = new Vector2(x, y);
+                go = PointerInput.Raycast(pos);
+                what = string.Format(CultureInfo.InvariantCulture, "({0:0}, {1:0})", x, y) + (go != null ? " on " + PathOf(go) : "");
+                used = 2;
+                return true;
+            }
+            go = Resolve(args[0], out what);
+            if (go == null) return false;
+            pos = Centre(go);
+            what = PathOf(go) + string.Format(CultureInfo.InvariantCulture, " at ({0:0}, {1:0})", pos.x, pos.y);
+            used = 1;
+            return true;
+        }
+
+        // ---------------------------------------------------------------- objects by name
+
+        /// <summary>The active scene object with this name or path (a path may be partial: its last names).
+        /// null and a reason when there is none.</summary>
+        public GameObject Resolve(string name, out string reason)
+        {
+            reason = null;
+            string[] parts = name.Trim('/').Split('/');
+            var all = AllObjects().Where(go => Matches(go, parts, StringComparison.Ordinal)).ToList();
+            if (all.Count == 0) all = AllObjects().Where(go => Matches(go, parts, StringComparison.OrdinalIgnoreCase)).ToList();
+            var active = all.Where(go => go.activeInHierarchy).ToList();
+            if (active.Count > 0) return active[0];
+            reason = all.Count > 0 ? "no active object named " + name + " (" + PathOf(all[0]) + " is inactive)" : "no active object named " + name;
+            return null;
+        }
+
+        public GameObject Find(string name)
+        {
+            return Resolve(name, out _);
+        }
+
+        static bool Matches(GameObject go, string[] parts, StringComparison comparison)
+        {
+            Transform t = go.transform;
+            for (int i = parts.Length - 1; i >= 0; i--)
+            {
+                if (t == null || !string.Equals(t.name, parts[i], comparison)) return false;
+                t = t.parent;
+            }
+            return true;
+        }
+
+        static IEnumerable<GameObject> AllObjects()
+        {
+            foreach (GameObject root in EngineLoop.SceneRoots)
+                foreach (GameObject go in Walk(root.transform))
+                    yield return go;
+        }
+
+        static IEnumerable<GameObject> Walk(Transform t)
+        {
+            yield return t.gameObject;
+            for (int i = 0; i < t.childCount; i++)
+                foreach (GameObject go in Walk(t.GetChild(i)))
+                    yield return go;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            var names = new List<string>();
+            for (Transform t = go.transform; t != null; t = t.parent) names.Add(t.name);
+            names.Reverse();
+            return string.Join("/", names);
+        }
+
+        /// <summary>Screen point of an object's centre: a UI rect's centre (screen pixels on the overlay canvas),
+        /// else its position.</summary>
+        public static Vector2 Centre(GameObject go)
+        {
+            if (go.transform is RectTransform rt)
+            {
+                var corners = new Vector3[4];
+                rt.GetWorldCorners(corners);
+                return new Vector2((corners[0].x + corners[2].x) / 2f, (corners[0].y + corners[2].y) / 2f);
+            }
+            return go.transform.position;
+        }
+
+        // ---------------------------------------------------------------- the screen
+
+        /// <summary>Every active object with a Text (path: "text"), the buttons and input fields with their state,
+        /// and images that show a sprite.</summary>
+        public string Show()
+        {
+            var sb = new StringBuilder();
+            sb.Append("scene ").Append(SceneManager.GetActiveScene().name)
+              .Append(string.Format(CultureInfo.InvariantCulture, ", screen {0} x {1}, time {2:0.###}", Screen.width, Screen.height, Time.time));
+            foreach (GameObject root in EngineLoop.SceneRoots) ShowTree(root.transform, root.name, sb);
+            foreach (string drawn in GUILayout.Drawn) sb.Append("\nOnGUI ").Append(drawn.Replace("\n", "\\n"));
+            return sb.ToString();
+        }
+
+        static void ShowTree(Transform t, string path, StringBuilder sb)
+        {
+            GameObject go = t.gameObject;
+            if (!go.activeSelf) return;
+            var text = go.GetComponent<Text>();
+            if (text != null && text.enabled)
+            {
+                sb.Append('\n').Append(path).Append(": \"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"');
+                if (text.color.a < 0.05f) sb.Append(" (transparent)");
+            }
+            var selectable = go.GetComponent<Selectable>();
+            if (selectable != null && selectable.enabled)
+            {
+                string kind = selectable is InputField ? "input" : selectable is Button ? "button" : "control";
+                sb.Append('\n').Append(path).Append(" [").Append(kind);
+                if (selectable is InputField input) sb.Append(" \"").Append(input.text).Append('"');
+                sb.Append(selectable.interactable ? "" : ", not interactable").Append(']');
+            }
+            var image = go.GetComponent<Image>();
+            if (image != null && image.enabled && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name))
+                sb.Append('\n').Append(path).Append(" [image ").Append(image.sprite.name).Append(image.color.a < 0.05f ? ", transparent" : "").Append(']');
+            var mesh = go.GetComponent<MeshRenderer>();
+            if (mesh != null && mesh.enabled)
+            {
+                Vector3 p = t.position, r = t.eulerAngles;
+                sb.Append('\n').Append(path).Append(string.Format(CultureInfo.InvariantCulture, " [mesh at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+                if (r != Vector3.zero) sb.Append(string.Format(CultureInfo.InvariantCulture, " rotation ({0:0.#}, {1:0.#}, {2:0.#})", r.x, r.y, r.z));
+                sb.Append(']');
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform child = t.GetChild(i);
+                ShowTree(child, path + "/" + child.name, sb);
+            }
+        }
+
+        // ---------------------------------------------------------------- parsing
+
+        public static List<string> Tokenize(string line)
+        {
+            var tokens = new List<string>();
+            if (line == null) return tokens;
+            var current = new StringBuilder();
+            bool inToken = false;
+            char quote = '\0';
+            foreach (char c in line.Trim())
+            {
+                if (quote != '\0')
+                {
+                    if (c == quote) quote = '\0';
+                    else current.Append(c);
+                }
+                else if (c == '"')
+                {
+                    quote = c;
+                    inToken = true;
+                }
+                else if (char.IsWhiteSpace(c))
+                {
+                    if (inToken) tokens.Add(current.ToString());
+                    current.Clear();
+                    inToken = false;
+                }
+                else
+                {
+                    current.Append(c);
+                    inToken = true;
+                }
+            }
+            if (inToken) tokens.Add(current.ToString());
+            return tokens;
+        }
+
+        static bool TryFloat(string s, out float value)
+        {
+            return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+        }
+    }
+}
