@@ -200,11 +200,12 @@ namespace Host
             }
             if (!Target(args, "tap NAME | tap X Y", out GameObject go, out Vector2 pos, out string what, out int used) || used != args.Count)
                 return what ?? "usage: tap NAME | tap X Y";
+            string state = NotInteractable(go);
             Guard(() => PointerInput.Down(go, pos));
             Frame();
             Guard(() => PointerInput.Up(pos));
             Frames(SettleFrames);
-            return "tapped " + what + NotInteractable(go);
+            return "tapped " + what + state;
         }
 
         string Hold(List<string> args)
@@ -212,11 +213,12 @@ namespace Host
             if (!Target(args, "hold NAME SECONDS", out GameObject go, out Vector2 pos, out string what, out int used) ||
                 args.Count != used + 1 || !TryFloat(args[used], out float seconds))
                 return what ?? "usage: hold NAME SECONDS";
+            string state = NotInteractable(go);
             Guard(() => PointerInput.Down(go, pos));
             Run(seconds);
             Guard(() => PointerInput.Up(pos));
             Frames(SettleFrames);
-            return string.Format(CultureInfo.InvariantCulture, "held {0} for {1:0.###} s", what, seconds) + NotInteractable(go);
+            return string.Format(CultureInfo.InvariantCulture, "held {0} for {1:0.###} s", what, seconds) + state;
         }
 
         string Drag(List<string> args)

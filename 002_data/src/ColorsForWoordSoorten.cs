@@ -8,8 +8,8 @@ public class ColorsForWoordSoorten : MonoBehaviour
 {
 	/// <summary>
 	/// One colour per WoordSoort, indexed by its enum value. The defaults are all different: the
-	/// hue turns by the golden angle from one word class to the next, so neighbouring classes of
-	/// one language lie far apart on the colour wheel.
+	/// hue turns by 0.31 of the colour wheel from one word class to the next, so the classes of one
+	/// language lie far apart.
 	/// </summary>
 	public Color[] colors = CreateDefaultColors();
 
@@ -39,10 +39,10 @@ public class ColorsForWoordSoorten : MonoBehaviour
 		int count = System.Enum.GetValues(typeof(WoordSoort)).Length;
 		Color[] defaults = new Color[count];
 		for (int i = 0; i < count; i++) {
-			float hue = (i * 0.618034f) % 1f;
+			float hue = (i * 0.31f) % 1f;
 			// Alternating saturation and brightness keeps black text readable and separates
 			// classes whose hues come close.
-			float saturation = i % 2 == 0 ? 0.45f : 0.65f;
+			float saturation = i % 2 == 0 ? 0.4f : 0.7f;
 			float value = i % 3 == 0 ? 0.8f : 0.95f;
 			defaults[i] = FromHSV(hue, saturation, value);
 		}

@@ -50,9 +50,9 @@ public class UserStats
 [System.Serializable]
 public class PoemStats
 {
-    public PoemInOneLanguageStats dutchStats;
-    public PoemInOneLanguageStats germanStats;
-    public PoemInOneLanguageStats englishStats;
+    public PoemInOneLanguageStats dutchStats = new PoemInOneLanguageStats();
+    public PoemInOneLanguageStats germanStats = new PoemInOneLanguageStats();
+    public PoemInOneLanguageStats englishStats = new PoemInOneLanguageStats();
 
     /// <summary>
     /// Always returns the Dutch stats, whatever the language.
@@ -62,10 +62,6 @@ public class PoemStats
         return this.dutchStats;
     }
 
-    /// <summary>
-    /// The per-language stats fields aren't set by a field initializer here, so they must be filled
-    /// in before this runs, or it throws NullReferenceException.
-    /// </summary>
     public string[] ToStrings()
     {
         return new string[]

@@ -109,7 +109,8 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb && !mb.m_Destroyed)
                 {
-                    Invoke(mb, name, value, out bool found);
+                    // A method that returns IEnumerator runs as a coroutine, as in Unity.
+                    if (Invoke(mb, name, value, out bool found) is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
                     any |= found;
                 }
             }
