@@ -115,7 +115,7 @@ namespace Host
         // ---------------------------------------------------------------- commands
 
         public static readonly string Help =
-            "commands: show | tap NAME | tap X Y | hold NAME SECONDS | drag NAME TARGET | drag NAME X Y | key KEYCODE | " +
+            "commands: show | show NAME | tap NAME | tap X Y | hold NAME SECONDS | drag NAME TARGET | drag NAME X Y | key KEYCODE | type NAME TEXT | " +
             "wait SECONDS | screen W H | pinch FACTOR | quit   (NAME: object name or path; quote names with spaces)";
 
         /// <summary>Runs one command line and returns what it did (or why it could not), followed by the
@@ -142,7 +142,7 @@ namespace Host
         {
             switch (command)
             {
-                case "show": return Show();
+                case "show": return args.Count == 0 ? Show() : ShowObject(args[0]);
                 case "tap": return Tap(args);
                 case "hold": return Hold(args);
                 case "drag": return Drag(args);
@@ -150,6 +150,7 @@ namespace Host
                 case "wait": return Wait(args);
                 case "screen": return ScreenSize(args);
                 case "pinch": return Pinch(args);
+                case "type": return TypeText(args);
                 case "quit": return Quit();
                 case "help": return Help;
                 default: return "unknown command '" + command + "'; " + Help;
@@ -182,6 +183,20 @@ namespace Host
             return "screen " + Screen.width + " x " + Screen.height;
         }
 
+        /// <summary>The keyboard: the input field gets the text, then the end of the edit.</summary>
+        string TypeText(List<string> args)
+        {
+            if (args.Count != 2) return "usage: type NAME TEXT";
+            GameObject go = Resolve(args[0], out string reason);
+            if (go == null) return reason;
+            var input = go.GetComponentInChildren<InputField>();
+            if (input == null) return PathOf(go) + " has no input field";
+            Guard(() => input.text = args[1]);
+            Guard(() => input.onEndEdit.Invoke(input.text));
+            Frames(SettleFrames);
+            return "typed \"" + args[1] + "\" into " + PathOf(input.gameObject);
+        }
+
         string Quit()
         {
             Guard(Application.Quit);
@@ -192,7 +207,7 @@ namespace Host
 
         string Tap(List<string> args)
         {
-            if (args.Count == 1 && Find(args[0]) == null && GUILayout.Drawn.Contains("button: " + args[0]))
+            if (args.Count == 1 && GUILayout.Drawn.Contains("button: " + args[0]) && Find(args[0]) == null)
             {
                 GUILayout.Click(args[0]);
                 Frames(SettleFrames);
@@ -228,12 +243,17 @@ namespace Host
             var rest = args.Skip(used).ToList();
             if (!Target(rest, "drag NAME TARGET", out GameObject targetGo, out Vector2 to, out string targetWhat, out int used2) || used2 != rest.Count)
                 return targetWhat ?? "usage: drag NAME TARGET | drag NAME X Y";
+            // Like a finger: a first small move just past the drag threshold (the drag begins where the finger
+            // pressed), then even steps to the target.
             const int steps = 12;
             Guard(() => PointerInput.Down(go, from));
             Frame();
+            Vector2 start = from + (to - from).normalized * Mathf.Min((to - from).magnitude, PointerInput.DragThreshold + 2);
+            Guard(() => PointerInput.Move(start));
+            Frame();
             for (int i = 1; i <= steps; i++)
             {
-                Vector2 p = Vector2.Lerp(from, to, i / (float)steps);
+                Vector2 p = Vector2.Lerp(start, to, i / (float)steps);
                 Guard(() => PointerInput.Move(p));
                 Frame();
             }
@@ -317,6 +337,7 @@ namespace Host
             var all = AllObjects().Where(go => Matches(go, parts, StringComparison.Ordinal)).ToList();
             if (all.Count == 0) all = AllObjects().Where(go => Matches(go, parts, StringComparison.OrdinalIgnoreCase)).ToList();
             var active = all.Where(go => go.activeInHierarchy).ToList();
+            if (active.Count > 1) log.Add("note: " + active.Count + " active objects match " + name + "; using " + PathOf(active[0]));
             if (active.Count > 0) return active[0];
             reason = all.Count > 0 ? "no active object named " + name + " (" + PathOf(all[0]) + " is inactive)" : "no active object named " + name;
             return null;
@@ -385,6 +406,29 @@ namespace Host
               .Append(string.Format(CultureInfo.InvariantCulture, ", screen {0} x {1}, time {2:0.###}", Screen.width, Screen.height, Time.time));
             foreach (GameObject root in EngineLoop.SceneRoots) ShowTree(root.transform, root.name, sb);
             foreach (string drawn in GUILayout.Drawn) sb.Append("\nOnGUI ").Append(drawn.Replace("\n", "\\n"));
+            return sb.ToString();
+        }
+
+        /// <summary>One object in detail: where it is on the screen and its transform.</summary>
+        string ShowObject(string name)
+        {
+            GameObject go = Resolve(name, out string reason);
+            if (go == null) return reason;
+            Transform t = go.transform;
+            var sb = new StringBuilder(PathOf(go));
+            if (t is RectTransform rt)
+            {
+                var c = new Vector3[4];
+                rt.GetWorldCorners(c);
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "\n  screen rect ({0:0.#}, {1:0.#}) .. ({2:0.#}, {3:0.#}), size {4:0.#} x {5:0.#}",
+                    c[0].x, c[0].y, c[2].x, c[2].y, c[2].x - c[0].x, c[2].y - c[0].y));
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "\n  rect {0:0.#} x {1:0.#}, pivot ({2:0.##}, {3:0.##})", rt.rect.width, rt.rect.height, rt.pivot.x, rt.pivot.y));
+            }
+            Vector3 p = t.position, r = t.eulerAngles, s = t.localScale;
+            sb.Append(string.Format(CultureInfo.InvariantCulture, "\n  position ({0:0.##}, {1:0.##}, {2:0.##}), rotation ({3:0.#}, {4:0.#}, {5:0.#}), scale ({6:0.###}, {7:0.###}, {8:0.###})",
+                p.x, p.y, p.z, r.x, r.y, r.z, s.x, s.y, s.z));
+            sb.Append("\n  components: ").Append(string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name)));
+            sb.Append("\n  children: ").Append(t.childCount);
             return sb.ToString();
         }
 

@@ -164,7 +164,7 @@ public class GameManagerZaldetor : MonoBehaviour {
         myPoem.MyPoemTitleObj.SetActive(false);
         myPoem.PoemTitleObj.SetActive(true);
         appProgress.currentLevelProgress = levelProgress;
-        if (UserActionLogger.Instance != null) UserActionLogger.Instance.Stats_PuzzleStarted();
+        UserActionLogger.Instance.Stats_PuzzleStarted();
         mainMenu.SetActive(false);
         schatkistController.Instance.setClickable(false);
         GameViewController.Instance.gameObject.SetActive(true);

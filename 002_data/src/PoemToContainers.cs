@@ -138,7 +138,7 @@ public class PoemToContainers : MonoBehaviour
             UnityEngine.Debug.LogError(string.Format("WARNING: no viz ({0})", ne.ToString().Substring(0,60)+"..."));
         }
         
-        if (UserActionLogger.Instance != null) UserActionLogger.Instance.Stats_PuzzleRestarted();
+        UserActionLogger.Instance.Stats_PuzzleRestarted();
         RebuildLevel();
     }
 

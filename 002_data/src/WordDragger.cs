@@ -161,7 +161,7 @@ public class WordDragger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         WordData target = GetSlotUnderPointer();
         foreach (WordData slot in slots)
         {
-            if (slot != null && slot != target && slot.WordStatus == WordData.Status.WordIsSlotSnappable)
+            if (slot != null && slot.WordStatus == WordData.Status.WordIsSlotSnappable)
             {
                 slot.WordStatus = WordData.Status.WordIsSlot;
             }
@@ -222,7 +222,7 @@ public class WordDragger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // The chest gets the poem's words only the first time the poem is completed.
         bool firstCompletion = !levelProgress.GetCompleted();
         levelProgress.SetCompletedAndSave();
-        if (UserActionLogger.Instance != null) UserActionLogger.Instance.Stats_PuzzleCompleted();
+        UserActionLogger.Instance.Stats_PuzzleCompleted();
 
         if (firstCompletion)
         {

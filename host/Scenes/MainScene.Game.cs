@@ -261,6 +261,7 @@ namespace Host
                 coin.Image(new Color(1f, 0.8f, 0.2f, 1f), false, Sprite("munt"));
                 Label("Text", coin, "x" + (i + 1), 40, TextAnchor.MiddleCenter, Color.black);
                 controller.multiCoins[i] = coin.gameObject;
+                coin.gameObject.SetActive(i == 0);
             }
             multiplier = rt.gameObject;
         }

@@ -163,7 +163,7 @@ namespace Host
         void BuildPoemSelect()
         {
             RectTransform rt = Ui("GedichtenLijst", canvas).Fill(0, 0, 0, 160);
-            RectTransform list = Ui("Dichters", rt).Band(1, 0);
+            RectTransform list = Ui("Lijst", rt).Band(1, 0);
             list.Layout<VerticalLayoutGroup>(10, 20, TextAnchor.UpperCenter);
             list.Fitter(false, true);
             var scroll = rt.Scroll<ScrollRect>(list, false, true);
@@ -356,7 +356,7 @@ namespace Host
             infoScreen.scrollRect = scroll;
             infoScreen.listDutch = list.gameObject;
 
-            RectTransform poets = Ui("Dichters", list);
+            RectTransform poets = Ui("Dichterpaginas", list);
             poets.Layout<VerticalLayoutGroup>(0, 0, TextAnchor.UpperCenter).childControlHeight = true;
             poets.Fitter(false, true);
 
