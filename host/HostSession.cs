@@ -106,8 +106,10 @@ namespace Host
 
         string Report(string text)
         {
+            // The same message logged every frame is reported once, with its count.
             var sb = new StringBuilder(text);
-            foreach (string line in log) sb.Append('\n').Append(line);
+            foreach (var group in log.GroupBy(l => l))
+                sb.Append('\n').Append(group.Key).Append(group.Count() > 1 ? "\n    (" + group.Count() + " times)" : "");
             log.Clear();
             return sb.ToString();
         }
@@ -298,6 +300,7 @@ namespace Host
 
         static string NotInteractable(GameObject go)
         {
+            if (go == null) return "";
             var selectable = go.GetComponentInParent<Selectable>();
             return selectable != null && !selectable.interactable ? " (not interactable)" : "";
         }
@@ -459,6 +462,8 @@ namespace Host
                 Vector3 p = t.position, r = t.eulerAngles;
                 sb.Append('\n').Append(path).Append(string.Format(CultureInfo.InvariantCulture, " [mesh at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
                 if (r != Vector3.zero) sb.Append(string.Format(CultureInfo.InvariantCulture, " rotation ({0:0.#}, {1:0.#}, {2:0.#})", r.x, r.y, r.z));
+                Material m = mesh.sharedMaterial;
+                if (m != null && m.color.a < 0.999f) sb.Append(string.Format(CultureInfo.InvariantCulture, " alpha {0:0.##}", m.color.a));
                 sb.Append(']');
             }
             for (int i = 0; i < t.childCount; i++)

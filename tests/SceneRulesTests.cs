@@ -40,10 +40,10 @@ namespace Tests
             Assert.Equal(new[] { "woord", "huis", "gedicht" }, ReadSaved(dutchFile).myWords.Select(w => w.word));
             Assert.Equal("zelfstandigNaamwoord", ReadSaved(dutchFile).myWords[0].wordType);
 
-            // Slots are (line, chunk index with spaces); emptying a slot names it by (line, word index).
-            myPoem.AddNewPosition("woord", new Vector2(1, 2));
-            myPoem.AddNewPosition("huis", new Vector2(2, 4));
-            myPoem.AddNewPosition("gedicht", new Vector2(2, 6));
+            // Slots are named by (line, word index) and saved as (line, chunk index with spaces).
+            myPoem.AddNewPosition("woord", new Vector2(1, 1));
+            myPoem.AddNewPosition("huis", new Vector2(2, 2));
+            myPoem.AddNewPosition("gedicht", new Vector2(2, 3));
             myPoem.removeWord(new Vector2(2, 3));
             MyPoem.MyPoemData saved = ReadSaved(dutchFile);
             Assert.Equal(new[] { (1, 2) }, Slots(saved, "woord"));
@@ -75,31 +75,26 @@ namespace Tests
             Assert.Equal(dutchText, File.ReadAllText(dutchFile));
         }
 
-        [Fact(Skip = "gap: MyPoem.AddNewPosition clears the slot (row, 2*y) instead of (row, y): placing a word at chunk 2 drops the saved word at chunk 4")]
-        public void OwnPoem_PlacingAWord_KeepsTheWordsInOtherSlots()
-        {
-            using var world = new TestWorld("dutch");
-            world.Load();
-            MyPoem myPoem = FillChest();
-            myPoem.AddNewPosition("woord", new Vector2(0, 4));
-            myPoem.AddNewPosition("huis", new Vector2(0, 2));
-            MyPoem.MyPoemData saved = ReadSaved(world.File("progress/NL__0__myPoem.progress"));
-            Assert.Equal(new[] { (0, 4) }, Slots(saved, "woord"));
-            Assert.Equal(new[] { (0, 2) }, Slots(saved, "huis"));
-        }
-
-        [Fact(Skip = "gap: MyPoem.removeWord removes (0,0) from every word that is not in the emptied slot, so emptying any slot also drops the word in the poem's first slot")]
-        public void OwnPoem_EmptyingASlot_KeepsTheWordInTheFirstSlot()
+        [Fact]
+        public void OwnPoem_PlacingAndEmptyingASlot_TouchesOnlyThatSlot()
         {
             using var world = new TestWorld("dutch");
             world.Load();
             MyPoem myPoem = FillChest();
             myPoem.AddNewPosition("woord", new Vector2(0, 0));
-            myPoem.AddNewPosition("huis", new Vector2(1, 2));
-            myPoem.removeWord(new Vector2(1, 1));
+            myPoem.AddNewPosition("huis", new Vector2(0, 2));
+            myPoem.AddNewPosition("gedicht", new Vector2(0, 1));
+            myPoem.removeWord(new Vector2(0, 1));
             MyPoem.MyPoemData saved = ReadSaved(world.File("progress/NL__0__myPoem.progress"));
-            Assert.Empty(Slots(saved, "huis"));
             Assert.Equal(new[] { (0, 0) }, Slots(saved, "woord"));
+            Assert.Equal(new[] { (0, 4) }, Slots(saved, "huis"));
+            Assert.Empty(Slots(saved, "gedicht"));
+
+            // A word placed in a filled slot takes it over.
+            myPoem.AddNewPosition("gedicht", new Vector2(0, 2));
+            saved = ReadSaved(world.File("progress/NL__0__myPoem.progress"));
+            Assert.Empty(Slots(saved, "huis"));
+            Assert.Equal(new[] { (0, 4) }, Slots(saved, "gedicht"));
         }
 
         [Fact]
@@ -143,8 +138,8 @@ namespace Tests
             foreach (string suffix in new[] { "nl", "de", "en" })
             {
                 // As WordRenderController asks: by the word's class description.
-                var classes = new[] { "introGame", "campert_nacht", "campert_jeugd", "campert_vergeefs" }
-                    .SelectMany(id => PoemDataTests.WordsInLineOrder(PoemDataTests.ShippedPoem(id, suffix)))
+                var classes = PoemDataTests.ShippedPoemIds()
+                    .SelectMany(id => PoemDataTests.WordsInLineOrder(PoemDataTests.ShippedPoem((string)id[0], suffix)))
                     .Select(w => w.WordProperties.GetPropertyFor(CategoryType.woordSoort).Description).Distinct().ToList();
                 var colours = classes.Select(c => classColours.GetColor(WoordSoortUtil.GetWoordSoortByName(c))).ToList();
                 Assert.Equal(classes.Count, colours.Distinct().Count());

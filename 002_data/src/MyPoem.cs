@@ -166,7 +166,7 @@ public class MyPoem : MonoBehaviour {
 			}
 		}
 		//then add new one
-		this.myPoemData.AddPos(word, pos);
+		this.myPoemData.AddPos(word, new Vector2(p.row, p.word*2));
 
 		// Every change is written to disk at once.
 		this.SaveContainer();
@@ -198,7 +198,7 @@ public class MyPoem : MonoBehaviour {
 		foreach(MyWord word in myPoemData.myWords)
 		{
 			Position posToCheck;
-			posToCheck.row = 0;
+			posToCheck.row = -1;
 			posToCheck.word = 0;
 			foreach(Position wordPos in word.wordPos)
 			{
@@ -207,8 +207,7 @@ public class MyPoem : MonoBehaviour {
 					posToCheck = wordPos;
 				}
 			}
-			// If no slot matched, posToCheck stays (0,0) and the entry at row 0, word 0 is removed
-			// when present.
+			// If no slot matched, posToCheck stays at row -1, which no entry has.
 			word.wordPos.Remove(posToCheck);
 		}
 

@@ -359,10 +359,8 @@ public class PoemToContainers : MonoBehaviour
                             this.wordsToPutInWordList.Add(wordVO);
                         else if (!isGivenWord)
                         {
-                            // Takes my-poem words in order, one per slot. The last saved word is
-                            // never offered because of the -1: with 5 words, only indexes 0 to 3
-                            // are used.
-                            if (rowLengthWordCount < GameManagerZaldetor.Instance.myPoem.myPoemData.myWords.Count-1)
+                            // Takes my-poem words in order, one per slot.
+                            if (rowLengthWordCount < GameManagerZaldetor.Instance.myPoem.myPoemData.myWords.Count)
                             {
                                 var newWordVo = new WordVO(wordVO.UniqueChunkIndex,GameManagerZaldetor.Instance.myPoem.GetWord(rowLengthWordCount).word,lineIndex,chunkIndex,WoordSoort.alles,false);
                                 this.wordsToPutInWordList.Add(newWordVo);

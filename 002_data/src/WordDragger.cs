@@ -255,8 +255,8 @@ public class WordDragger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             PoemToContainers.Instance.RemoveFromGame(slotObject);
         });
 
-        // Saved as (line, chunk index with spaces), the grid PoemToContainers reads back.
-        GameManagerZaldetor.Instance.myPoem.AddNewPosition(word, new Vector2(slot.WordVO.LineIndex, GetChunkIndex(slot)));
+        // MyPoem stores the word index doubled: the chunk index (with spaces) PoemToContainers reads back.
+        GameManagerZaldetor.Instance.myPoem.AddNewPosition(word, new Vector2(slot.WordVO.LineIndex, slot.WordVO.WordIndex));
 
         MultiRowWordListBuilder.Instance.RebuildAll();
         Destroy(gameObject);
@@ -363,20 +363,6 @@ public class WordDragger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         rectTransform.GetWorldCorners(corners);
         return point.x >= corners[0].x && point.x <= corners[2].x &&
             point.y >= corners[0].y && point.y <= corners[2].y;
-    }
-
-    private static int GetChunkIndex(WordData slot)
-    {
-        PoemVO poemVO = slot.PoemVO;
-        int lineIndex = slot.WordVO.LineIndex;
-        for (int chunkIndex = 0; chunkIndex < poemVO.GetNumberOfChunks(lineIndex); chunkIndex++)
-        {
-            if (poemVO.getChunkVO(lineIndex, chunkIndex) == slot.WordVO)
-            {
-                return chunkIndex;
-            }
-        }
-        return slot.WordVO.WordIndex * 2;
     }
 
     private void EnableSolo()
