@@ -35,18 +35,43 @@ namespace Host
         public HostSession(string persistentDataPath = null, string dataPath = null, string streamingAssetsPath = null, string poemFolder = null)
         {
             EngineLoop.Reset();
-            if (persistentDataPath != null || dataPath != null || streamingAssetsPath != null)
-            {
-                Application.SetPaths(
-                    persistentDataPath ?? Application.persistentDataPath,
-                    dataPath ?? Application.dataPath,
-                    streamingAssetsPath ?? (dataPath != null ? dataPath + "/StreamingAssets" : Application.streamingAssetsPath));
-            }
+            FreshStatics();
+            // null: the environment variable's folder or its default under the working folder.
+            Application.SetPaths(persistentDataPath, dataPath,
+                streamingAssetsPath ?? (dataPath != null ? System.IO.Path.Combine(dataPath, "StreamingAssets") : null));
             Debug.unityLogger.logEnabled = false;
-            Application.logMessageReceived -= OnLog;
+            if (s_Current != null) Application.logMessageReceived -= s_Current.OnLog;
+            s_Current = this;
             Application.logMessageReceived += OnLog;
             Poems = new PoemLibrary(poemFolder);
             Scenes.RegisterAll(Poems);
+        }
+
+        static HostSession s_Current;
+        static Dictionary<System.Reflection.FieldInfo, object> s_InitialStatics;
+
+        /// <summary>A new session is a new start of the app: the static fields of the game's scripts (and of the
+        /// plug-ins) get back the values they had at the first start in this process (singletons, touch lock...).</summary>
+        static void FreshStatics()
+        {
+            if (s_InitialStatics != null)
+            {
+                foreach (var kv in s_InitialStatics) kv.Key.SetValue(null, kv.Value);
+                return;
+            }
+            s_InitialStatics = new Dictionary<System.Reflection.FieldInfo, object>();
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public |
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+            foreach (var assembly in new[] { typeof(GameManagerZaldetor).Assembly, typeof(iTween).Assembly })
+                foreach (Type type in assembly.GetTypes())
+                {
+                    if (type.ContainsGenericParameters) continue;
+                    foreach (var field in type.GetFields(flags))
+                    {
+                        if (field.IsLiteral || field.IsInitOnly) continue;
+                        try { s_InitialStatics[field] = field.GetValue(null); } catch (Exception) { }
+                    }
+                }
         }
 
         void OnLog(string message, string stackTrace, LogType type)
@@ -215,7 +240,7 @@ namespace Host
                 Frames(SettleFrames);
                 return "clicked the OnGUI button " + args[0];
             }
-            if (!Target(args, "tap NAME | tap X Y", out GameObject go, out Vector2 pos, out string what, out int used) || used != args.Count)
+            if (!Target(args, out GameObject go, out Vector2 pos, out string what, out int used) || used != args.Count)
                 return what ?? "usage: tap NAME | tap X Y";
             string state = NotInteractable(go);
             Guard(() => PointerInput.Down(go, pos));
@@ -227,7 +252,7 @@ namespace Host
 
         string Hold(List<string> args)
         {
-            if (!Target(args, "hold NAME SECONDS", out GameObject go, out Vector2 pos, out string what, out int used) ||
+            if (!Target(args, out GameObject go, out Vector2 pos, out string what, out int used) ||
                 args.Count != used + 1 || !TryFloat(args[used], out float seconds))
                 return what ?? "usage: hold NAME SECONDS";
             string state = NotInteractable(go);
@@ -240,10 +265,10 @@ namespace Host
 
         string Drag(List<string> args)
         {
-            if (!Target(args, "drag NAME TARGET", out GameObject go, out Vector2 from, out string what, out int used))
+            if (!Target(args, out GameObject go, out Vector2 from, out string what, out int used))
                 return what ?? "usage: drag NAME TARGET";
             var rest = args.Skip(used).ToList();
-            if (!Target(rest, "drag NAME TARGET", out GameObject targetGo, out Vector2 to, out string targetWhat, out int used2) || used2 != rest.Count)
+            if (!Target(rest, out GameObject targetGo, out Vector2 to, out string targetWhat, out int used2) || used2 != rest.Count)
                 return targetWhat ?? "usage: drag NAME TARGET | drag NAME X Y";
             // Like a finger: a first small move just past the drag threshold (the drag begins where the finger
             // pressed), then even steps to the target.
@@ -306,7 +331,7 @@ namespace Host
         }
 
         /// <summary>Reads a NAME (one token) or a screen point (two numbers) from args.</summary>
-        bool Target(List<string> args, string usage, out GameObject go, out Vector2 pos, out string what, out int used)
+        bool Target(List<string> args, out GameObject go, out Vector2 pos, out string what, out int used)
         {
             go = null;
             pos = Vector2.zero;

@@ -82,6 +82,7 @@ namespace Tests
             return Directory.GetFiles(PoemFolder, "*.json")
                 .Select(f => Path.GetFileNameWithoutExtension(f))
                 .Select(n => n.Substring(0, n.LastIndexOf('_')))
+                .Where(id => id != "myPoem") // the own poem's template of empty slots
                 .Distinct().OrderBy(id => id).Select(id => new object[] { id });
         }
 

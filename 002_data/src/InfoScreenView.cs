@@ -28,9 +28,7 @@ public class InfoScreenView : MonoBehaviour {
 	}
 
 	public static bool SingletonActive {
-		// The getter always returns false and does not reflect whether the view is actually
-		// active.
-		get { return false; }
+		get { return instance.gameObject.activeSelf; }
 		set { instance.gameObject.SetActive(value); }
 	}
 		

@@ -47,8 +47,7 @@ public class LanguageManager : MonoBehaviour
     {
         get
         {
-            // Throws if no LanguageManager has set Instance; nothing shown assigns it, so callers
-            // depend on it being set elsewhere.
+            // Throws until a LanguageManager has woken (Awake sets Instance).
             return Instance.currentLanguage;
         }
         set
@@ -93,6 +92,7 @@ public class LanguageManager : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        Instance = this;
         // Let's look into the preferences to determine the language we should be saved to use.
         const string PREF_KEY = "lang";
 

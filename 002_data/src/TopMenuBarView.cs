@@ -241,8 +241,9 @@ public class TopMenuBarView : MonoBehaviour
 
     public void GoSettings()
     {
-        // Static flag read by LanguageSelector after the scene load, so the language picker opens.
+        // The language choice's screen reads wantToSelectLang (as the hamburger's language button sets it), so the picker opens.
         LanguageSelector.CHOOSE_LANGUAGE = true;
+        PlayerPrefs.SetInt("wantToSelectLang", 1);
         SceneManager.LoadScene(SceneSettings.Instance.LanguageSelect);
     }
 

@@ -42,14 +42,16 @@ public class WorldMenuNavigator : MonoBehaviour {
 	private void EnableLevelIntro() {
 		navigationStep = NavigationStep.LevelIntro;
 		TopMenuBarView.Instance.SetToLevelIntroMode();
+		GameIntroView.Instance.Show();
 
 		// Gradients are built from the chosen poem's word lengths, so currentLevelProgress must be
 		// set before this runs.
 		ColorsForWoordLengte.Instance.InitGradients( AppProgress.Instance.currentLevelProgress.poemSupplier.GetPoemVO().WordLengths );
 
-		// The intro runs on top of the game view, so entering the intro also enables the game and
-		// leaves navigationStep at Game.
+		// The intro runs on top of the game view, so entering the intro also enables the game; the
+		// step is LevelIntro again afterwards, so Escape goes back to the poem list.
 		EnableGame();
+		navigationStep = NavigationStep.LevelIntro;
 	}
 
 	private void DisableLevelIntro() {
@@ -108,6 +110,7 @@ public class WorldMenuNavigator : MonoBehaviour {
 
 	public void ShowPoem() {
 		DisableLevelIntro();
+		DisableGame();
 		EnablePoemReading();
 	}
 

@@ -37,6 +37,9 @@ namespace Host
             Button english = Flag("English", "English", 340, "english", () => selector.SelectEnglishSaveAndContinue());
 
             Text loading = Ui("Laden", canvas).Centered(0, -300, 900, 100).Text("", 50);
+            RectTransform circle = Ui("Laadcirkel", loading.rectTransform).Box(0.5f, 0, 0, -140, 100, 100);
+            circle.Image(Color.white, false, Sprite("laadcirkel"));
+            circle.Add<LoadingCircle>();
             loading.gameObject.SetActive(false);
 
             RectTransform bar = Ui("Voortgang", canvas).Centered(0, -450, 800, 40);

@@ -110,7 +110,8 @@ namespace Host
             poemToContainers.targetHoldDrags = holdDrags.gameObject;
             poemToContainers.wordList = wordList.gameObject;
 
-            var animator = gameView.Add<GameBeginEndAnimator>();
+            // Its own object: GameViewController's iTween.Stop(gameObject) (the back-to-menu fade) would stop the end animation.
+            var animator = Go("Animatie", gameView).Add<GameBeginEndAnimator>();
             animator.titleText = poemToContainers.titleText;
             animator.writerText = poemToContainers.writerText;
             animator.poemPanel = poemRoot.gameObject;
@@ -160,6 +161,7 @@ namespace Host
             poemRoot.Add<PoemSizeController>();
             poemRoot.Add<PoemUISizeChangeHandler>();
             poemRoot.Add<RectTransformTransparencyTweener>();
+            poemRoot.Add<PoemScrollController>();
 
             RectTransform title = Ui("Titelblok", poemRoot);
             title.Layout<VerticalLayoutGroup>(8, 0, TextAnchor.UpperCenter);
@@ -361,7 +363,8 @@ namespace Host
         {
             RectTransform rt = Ui(name, canvas).Fill(0, 0, 0, TopBarHeight);
             rt.Image(new Color(0, 0, 0, 0.8f), true);
-            rt.Layout<VerticalLayoutGroup>(30, 200, TextAnchor.MiddleCenter).childControlHeight = false;
+            var layout = rt.Layout<VerticalLayoutGroup>(30, 200, TextAnchor.MiddleCenter);
+            layout.childControlWidth = layout.childControlHeight = false;
             return rt;
         }
 

@@ -72,6 +72,7 @@ namespace Host
             RectTransform texts = Ui("Teksten", rt).Fill(40, 60, 200, 20);
             Text title = Ui("Titel", texts).Fill(0, 60, 0, 0).Text("", 56, TextAnchor.MiddleLeft, Color.black);
             Text author = Ui("Auteur", texts).Band(0, 60).Text("", 36, TextAnchor.LowerLeft, Color.black);
+            rt.Add<TextParallaxController>().parallaxRect = texts;
             Text score = Ui("Score", rt).Box(1, 1, -20, -20, 160, 50).Text("", 30, TextAnchor.UpperRight, Color.black);
 
             RectTransform starRow = Ui("Sterren", rt).Box(1, 0, -20, 20, 180, 60);
@@ -177,6 +178,10 @@ namespace Host
             var writerView = writer.Add<GedichtSchrijverViewController>();
             writerView.writerText = Label("Text", writer.transform, "", 22);
             writerView.layoutElement = writer.Add<LayoutElement>();
+            writerView.phoneFontSize = 36;
+            writerView.tabletFontSize = 40;
+            writerView.phoneElementHeight = 60;
+            writerView.tabletElementHeight = 70;
             view.writerPrefab = writer;
 
             GameObject line = EngineLoop.CreatePrefab("Lijn");
@@ -190,9 +195,11 @@ namespace Host
             buttonRect.Element(minHeight: 100, preferredWidth: 900);
             var select = button.Add<GedichtSelectButtonController>();
             select.title = Label("Titel", button.transform, "", 40, TextAnchor.MiddleLeft, Color.black);
+            select.phoneFontSize = 40;
+            select.tabletFontSize = 40;
             select.previewVizImage = Ui("Voorbeeld", button.transform).Box(1, 0.5f, -10, 0, 80, 80).Image(Color.white, false);
-            // Method groups: on Instantiate the listener is bound to the clone's controller (the intro view is a scene object).
-            buttonRect.AsButton(Color.white, select.GoToLevelIntro, ShowLevelIntro);
+            // A method group: on Instantiate the listener is bound to the clone's controller.
+            buttonRect.AsButton(Color.white, select.GoToLevelIntro);
             view.poemButtonPrefab = button;
 
             // The poems grouped by writer, in menu order (dichter0..3).
@@ -202,11 +209,6 @@ namespace Host
             view.dichter1 = byWriter[1];
             view.dichter2 = byWriter[2];
             view.dichter3 = byWriter.Skip(3).SelectMany(a => a).ToArray();
-        }
-
-        void ShowLevelIntro()
-        {
-            levelIntro.Show();
         }
 
         void BuildLevelIntro()
@@ -227,6 +229,13 @@ namespace Host
             var layout = group.Layout<VerticalLayoutGroup>(20, 0, TextAnchor.LowerCenter);
             var sizes = group.Add<ButtonSizeController>();
             sizes.buttonGroup = layout;
+            // Sizes in this canvas' pixels (1080 wide).
+            sizes.phoneDimensions = new Vector2(500, 100);
+            sizes.phoneFontSize = 44;
+            sizes.phoneSpacing = 20;
+            sizes.tabletDimensions = new Vector2(600, 120);
+            sizes.tabletFontSize = 52;
+            sizes.tabletSpacing = 24;
 
             PPButton TextButton(string name, TextDefinition definition, params UnityEngine.Events.UnityAction[] onClick)
             {
@@ -253,6 +262,10 @@ namespace Host
                 sizer.scoreText = levelIntro.score;
                 sizer.checkText = checkText;
                 sizer.buttonSizeController = sizes;
+                sizer.writerFontSize = 40;
+                sizer.titleFontSize = 64;
+                sizer.scoreFontSize = 48;
+                sizer.checkFontSize = 72;
             }
             rt.gameObject.SetActive(false);
         }
@@ -287,7 +300,8 @@ namespace Host
             RectTransform menu = Ui("HamburgerMenu", canvas).Fill(0, 0, 0, 160);
             menu.Image(new Color(0.05f, 0.05f, 0.1f, 0.95f), true);
             RectTransform items = Ui("Items", menu).Band(1, 900, -40);
-            items.Layout<VerticalLayoutGroup>(30, 20, TextAnchor.UpperCenter).childControlHeight = false;
+            var itemsLayout = items.Layout<VerticalLayoutGroup>(30, 20, TextAnchor.UpperCenter);
+            itemsLayout.childControlWidth = itemsLayout.childControlHeight = false;
 
             hamburger.colofonText = MenuButton(items, "Colofon", () => colofon.FadeIn());
             hamburger.dichtersText = MenuButton(items, "Dichters", () => topBar.ToggleInfo());

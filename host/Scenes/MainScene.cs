@@ -38,7 +38,9 @@ namespace Host
             AddSettings(poems);
             Go("OrientationChangeDetector").Add<OrientationChangeDetector>();
             logger = Go("UserActionLogger").Add<UserActionLogger>();
-            Go("CaptureAndSave").Add<CaptureAndSave>();
+            GameObject capture = Go("CaptureAndSave");
+            capture.Add<CaptureAndSave>();
+            capture.Add<RefreshGalleryWrapper>();
 
             appProgress = Go("AppProgress").Add<AppProgress>();
             gameManagerObject = Go("GameManager");
@@ -61,12 +63,13 @@ namespace Host
             BuildTopBar();
             BuildHamburger();
             BuildPauseMenus();
+            // The navigator's Update (Escape: quit only while no info screen shows) runs before the info screen's (Escape: close it).
+            navigator = Go("WorldMenuNavigator").Add<WorldMenuNavigator>();
             BuildInfoScreen();
             BuildColofon();
             BuildPopUp();
             BuildSaveScreen();
 
-            navigator = Go("WorldMenuNavigator").Add<WorldMenuNavigator>();
             BuildGameManager();
         }
 

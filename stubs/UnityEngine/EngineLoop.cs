@@ -17,6 +17,9 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         static int s_DeferDepth;
 
+        /// <summary>True while a frame runs (false while the host feeds events between frames).</summary>
+        internal static bool InFrame;
+
         /// <summary>Root objects of the loaded scene(s) (not prefabs), in order.</summary>
         public static IEnumerable<GameObject> SceneRoots
         {
@@ -56,6 +59,7 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
             s_DeferDepth = 0;
+            InFrame = false;
             Time.ResetState();
             Input.ResetState();
             Screen.ResetState();
@@ -70,6 +74,7 @@ namespace UnityEngine
         /// end-of-frame coroutines, Destroy, input flags cleared.</summary>
         public static void Frame(float deltaTime = 1f / 30f)
         {
+            InFrame = true;
             Time.Advance(deltaTime);
             SceneManagement.SceneManager.ProcessPendingLoad();
             RunStarts();
@@ -87,6 +92,7 @@ namespace UnityEngine
             RunCoroutines(true);
             ProcessDestroys();
             Input.EndFrame();
+            InFrame = false;
         }
 
         /// <summary>Frames of deltaTime until the given simulated time has passed.</summary>

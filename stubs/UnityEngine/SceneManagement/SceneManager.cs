@@ -32,6 +32,7 @@ namespace UnityEngine.SceneManagement
         static string s_PendingName;
         static LoadSceneMode s_PendingMode;
         static AsyncOperation s_PendingOp;
+        static bool s_PendingFromEvent;
 
         /// <summary>Host: the builder creates the scene's objects when the scene loads.</summary>
         public static void RegisterScene(string name, Action builder)
@@ -54,6 +55,7 @@ namespace UnityEngine.SceneManagement
             s_PendingName = sceneName;
             s_PendingMode = mode;
             s_PendingOp = null;
+            s_PendingFromEvent = !EngineLoop.InFrame;
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
@@ -78,6 +80,9 @@ namespace UnityEngine.SceneManagement
         internal static void ProcessPendingLoad()
         {
             if (s_PendingName == null) return;
+            // A load asked for by a host event between frames (a tap, a key): Unity handles that event inside the
+            // next frame, so the load comes a frame later, when that frame's ended touches are gone.
+            if (s_PendingFromEvent) { s_PendingFromEvent = false; return; }
             if (s_PendingOp != null && !s_PendingOp.allowSceneActivation)
             {
                 s_PendingOp.SetProgress(0.9f);

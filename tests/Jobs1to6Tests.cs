@@ -1,0 +1,178 @@
+// Jobs 1-6 (PLAN.md) played through the host's commands as a player would: language, intro, poem
+// menu, playing a poem, its saved progress, and completing it.
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    public class Jobs1to6Tests
+    {
+        static string Run(TestWorld w, params string[] commands) => string.Join("\n", commands.Select(w.Session.Execute));
+        static string Scene => SceneManager.GetActiveScene().name;
+        const string Slot = "\"Canvas/Spel/Gedicht/Regels/";
+
+        /// <summary>From the menu's intro: skip the story, open the first poem, page through its tutorial.</summary>
+        static string OpenFirstPoem(TestWorld w) => Run(w, "wait 5", "tap Overslaan", "wait 3", "tap \"Gedicht 1\"", "wait 2",
+            "tap Volgende", "tap Volgende", "tap Volgende", "wait 3");
+
+        static string Place(TestWorld w, string word, string slotLine = null) =>
+            Run(w, $"drag \"{word} (WordInList)\" \"{slotLine}{word.Split('/').Last()} (WordIsSlot)\"", "wait 1.5");
+
+        [Fact]
+        public void Job1_LanguageChoice_StoresLang_OpensMenu_LaterStartsSkipIt_SettingsComesBack()
+        {
+            using var world = new TestWorld(lang: null);
+            world.Load(Scenes.LanguageSelect);
+            Assert.Contains("Canvas/Deutsch [button]", Run(world, "show"));
+            Run(world, "tap Deutsch", "wait 2");
+            Assert.Equal("german", PlayerPrefs.GetString("lang"));
+            Assert.Equal(Scenes.MainGame, Scene);
+            Assert.Contains("\"Geschichte überschlagen\"", Run(world, "show"));
+
+            world.Relaunch();
+            world.Load(Scenes.LanguageSelect);
+            Assert.Equal(Scenes.MainGame, Scene);
+            Run(world, "tap Instellingen", "wait 1");
+            Assert.Equal(Scenes.LanguageSelect, Scene);
+            Run(world, "tap Nederlands", "wait 2");
+            Assert.Equal("dutch", PlayerPrefs.GetString("lang"));
+            Run(world, "tap Hamburger", "tap Taal", "wait 1");
+            Assert.Contains("Canvas/Nederlands [button]", Run(world, "show"));
+
+            // The title path: the title shows, the bar fills and the main scene loads by itself.
+            world.Relaunch();
+            try
+            {
+                LanguageSelector.viewMode = LanguageSelector.ViewMode.Title;
+                PlayerPrefs.SetInt("wantToSelectLang", 1);
+                world.Session.SettleFrames = 0;                 // see the first frame
+                world.Load(Scenes.LanguageSelect);
+                Assert.Contains("Titel/Text: \"Puzzling Poetry\"", Run(world, "show"));
+                Run(world, "wait 1");
+                Assert.Equal(Scenes.MainGame, Scene);
+            }
+            finally { LanguageSelector.viewMode = LanguageSelector.ViewMode.Flags; }
+        }
+
+        [Fact]
+        public void Job2_Intro_EachTapFadesInTheNextGermanCaption_ThenTheMenu_SkippedOnceThePoemIsDone()
+        {
+            using var world = new TestWorld("german");
+            world.Load();
+            Assert.Contains("Intro 1/Titel: \"Ein dunkler Schatten fällt über die Welt.\"", Run(world, "wait 5", "show"));
+            Assert.Contains("Intro 2/Titel: \"Benutze deine Fantasie, löse die Poesie Puzzles.\"", Run(world, "tap next", "wait 4", "show"));
+            Assert.Contains("Intro 3/Titel: \"Und verleihe die Welt wieder Farbe.\"", Run(world, "tap next", "wait 4", "show"));
+            string menu = Run(world, "tap next", "wait 2", "show");
+            Assert.DoesNotContain("Intro 3", menu);
+            Assert.Contains("Gedicht 1 [button]", menu);
+
+            ProgressRulesTests.Level(0).SetCompletedAndSave();
+            world.Relaunch();
+            world.Load();
+            menu = Run(world, "wait 3", "show");
+            Assert.DoesNotContain("Canvas/Intro/", menu);
+            Assert.Contains("Gedicht 1 [button]", menu);
+        }
+        [Fact]
+        public void Job3_PoemMenu_GermanTitles_RankStarsAndTotalFromTheSavedScore_NextSectionOpen()
+        {
+            using var world = new TestWorld("german");
+            world.Load();
+            LevelProgress first = ProgressRulesTests.Level(0);
+            first.RestartLevel();
+            foreach (var word in PoemDataTests.WordsInLineOrder(first.poemSupplier.GetPoemVO()).Take(3)) first.UpdateScoreCorrectAndSave(word);
+            first.SetCompletedAndSave();                       // saved: high score 1+2+3, completed
+            world.Relaunch();
+            world.Load();
+            string menu = Run(world, "wait 5", "show");
+            string rank = (6f / first.poemSupplier.GetPoemVO().MaximumScore).ToString();
+            Assert.Contains("Gedicht 1/Teksten/Titel: \"Erste Wörter\"", menu);
+            Assert.Contains("Gedicht 1/Score: \"" + rank + "\"", menu);
+            Assert.Contains("Gedicht 1/Sterren/Ster 2", menu);     // rank above 0.05
+            Assert.DoesNotContain("Gedicht 1/Sterren/Ster 3", menu);
+            Assert.Contains("Gedicht 4 [button]", menu);           // the next section (poems 2-4) is open
+            Assert.Contains("TotaalScore: \"6\"", menu);
+            Assert.Contains("TotaalLabel/DE: \"gesamt\"", menu);
+        }
+
+        [Fact]
+        public void Job4_Play_TutorialSlides_StarSlots_WordsByClass_ComboScores_WrongWordClearsIt()
+        {
+            using var world = new TestWorld("dutch");
+            world.Load();
+            string tutorial = Run(world, "wait 5", "tap Overslaan", "wait 3", "tap \"Gedicht 1\"", "wait 2", "show");
+            Assert.Contains("Dia 1: \"Sleep elk woord", tutorial);
+            Assert.Contains("Dia 2", Run(world, "tap Volgende", "show"));
+            Assert.Contains("Dia 1", Run(world, "tap Vorige", "show"));
+            string poem = Run(world, "tap Volgende", "tap Volgende", "tap Volgende", "wait 3", "show");
+            Assert.DoesNotContain("Uitleg/Volgende [button]", poem);
+            Assert.Contains("plek,/woord (WordIsSlot)/Text: \"*****\"", poem);
+            Assert.Contains("panel type zelfstandigNaamwoord/woord (WordInList)", poem);
+            Assert.Contains("panel type werkwoord/zoekt (WordInList)", poem);
+
+            Place(world, "woord");
+            string two = Place(world, "zoekt") + Run(world, "show");
+            Assert.Contains("plek,/zoekt (WordInPoemCorrect)/Text: \"zoekt\"", two);
+            Assert.Contains("PuntenFX/woord/Text: \"+1\"", two);     // the combo's second word: +1 over each
+            Assert.Contains("Munt 3/Text: \"x3\"", two);
+            Assert.Contains("Telefoon/Score: \"3\"", two);
+
+            string wrong = Run(world, "drag \"plek (WordInList)\" \"zijn (WordIsSlot)\"", "wait 2", "show");
+            Assert.Contains("zelfstandigNaamwoord/plek (WordInList)", wrong);
+            Assert.Contains("plek,/zijn (WordIsSlot)", wrong);
+            Assert.DoesNotContain("Munt 2", wrong);
+        }
+
+        [Fact]
+        public void Job5_Progress_EveryMoveSaved_RestoredAfterARestart_RestartClearsIt()
+        {
+            using var world = new TestWorld("dutch");
+            world.Load();
+            OpenFirstPoem(world);
+            Place(world, "woord");
+            Place(world, "zoekt");
+            Assert.True(File.Exists(world.File("progress/introGame_Dutch.progress")));
+
+            world.Relaunch();
+            world.Load();
+            string back = OpenFirstPoem(world) + Run(world, "show");
+            Assert.Contains("plek,/woord (WordInPoemCorrect)/Text: \"woord\"", back);
+            Assert.Contains("plek,/zoekt (WordInPoemCorrect)", back);
+            Assert.DoesNotContain("/woord (WordInList)", back);
+            Assert.Contains("Telefoon/Score: \"3\"", back);
+
+            string restarted = Run(world, "tap Pauze", "tap Herstart", "wait 6", "show");
+            Assert.Contains("plek,/woord (WordIsSlot)", restarted);
+            Assert.Contains("zelfstandigNaamwoord/woord (WordInList)", restarted);
+            Assert.Contains("Telefoon/Score: \"0\"", restarted);
+        }
+
+        [Fact]
+        public void Job6_Completion_SavesIt_Recites_FillsTheChest_PromptsBack_MenuShowsStarsAndNextSection()
+        {
+            using var world = new TestWorld("dutch");
+            world.Load();
+            OpenFirstPoem(world);
+            foreach (string word in new[] { "Elk", "woord", "zoekt", "zijn", "plek", "sleep", "zacht", "naar", "huis", "Dan", "klinkt", "gedicht" })
+                Place(world, word);
+            Place(world, "panel type voornaamwoord/het", "sleep het zacht naar huis./");
+            Assert.DoesNotContain("EXCEPTION", Place(world, "panel type lidwoord/het", "Dan klinkt het gedicht./"));
+            string end = Run(world, "wait 3", "show");
+            Assert.Contains("BackToMainText: \"Tik hier om terug te gaan naar het menu\"", end);
+            Assert.True(AudioEngine.Instance.IsPoemAudioPlaying);
+            Assert.True(ProgressRulesTests.Level(0).GetCompleted());
+            string chest = File.ReadAllText(world.File("progress/NL__0__myPoem.progress"));
+            Assert.Contains("\"huis\"", chest);
+            Assert.Contains("\"gedicht\"", chest);
+
+            string menu = Run(world, "tap TerugNaarMenu", "wait 3", "show");
+            Assert.Contains("Gedicht 1/Sterren/Ster 1", menu);
+            Assert.Contains("Gedicht 2 [button]", menu);
+            Assert.DoesNotContain("Gedicht 2 [button, not interactable]", menu);
+        }
+    }
+}
