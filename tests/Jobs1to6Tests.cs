@@ -13,7 +13,6 @@ namespace Tests
     {
         static string Run(TestWorld w, params string[] commands) => string.Join("\n", commands.Select(w.Session.Execute));
         static string Scene => SceneManager.GetActiveScene().name;
-        const string Slot = "\"Canvas/Spel/Gedicht/Regels/";
 
         /// <summary>From the menu's intro: skip the story, open the first poem, page through its tutorial.</summary>
         static string OpenFirstPoem(TestWorld w) => Run(w, "wait 5", "tap Overslaan", "wait 3", "tap \"Gedicht 1\"", "wait 2",
@@ -43,7 +42,7 @@ namespace Tests
             Run(world, "tap Hamburger", "tap Taal", "wait 1");
             Assert.Contains("Canvas/Nederlands [button]", Run(world, "show"));
 
-            // The title path: the title shows, the bar fills and the main scene loads by itself.
+            // The title path: the title shows instead of the flags and the main scene loads by itself.
             world.Relaunch();
             try
             {
@@ -51,7 +50,9 @@ namespace Tests
                 PlayerPrefs.SetInt("wantToSelectLang", 1);
                 world.Session.SettleFrames = 0;                 // see the first frame
                 world.Load(Scenes.LanguageSelect);
-                Assert.Contains("Titel/Text: \"Puzzling Poetry\"", Run(world, "show"));
+                string title = Run(world, "wait 0.03", "show");
+                Assert.Contains("Titel/Text: \"Puzzling Poetry\"", title);
+                Assert.DoesNotContain("Canvas/Deutsch [button]", title);
                 Run(world, "wait 1");
                 Assert.Equal(Scenes.MainGame, Scene);
             }
@@ -77,6 +78,7 @@ namespace Tests
             Assert.DoesNotContain("Canvas/Intro/", menu);
             Assert.Contains("Gedicht 1 [button]", menu);
         }
+
         [Fact]
         public void Job3_PoemMenu_GermanTitles_RankStarsAndTotalFromTheSavedScore_NextSectionOpen()
         {
@@ -128,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_Progress_EveryMoveSaved_RestoredAfterARestart_RestartClearsIt()
+        public void Job5_Progress_EveryMoveSaved_RestoredAfterARelaunch_RestartClearsIt()
         {
             using var world = new TestWorld("dutch");
             world.Load();

@@ -28,6 +28,15 @@ namespace Tests
             return world;
         }
 
+        /// <summary>The screen point of the own poem's slot (line, word): its slots all carry the same name.</summary>
+        static string Slot(TestWorld world, int line, int word)
+        {
+            WordData slot = world.Get<UnityEngine.Transform>("Regels").GetComponentsInChildren<WordData>()
+                .First(w => w.WordVO != null && w.WordVO.LineIndex == line && w.WordVO.WordIndex == word);
+            UnityEngine.Vector2 p = HostSession.Centre(slot.gameObject);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
+        }
+
         /// <summary>Drags every word of the list onto its own slot until the poem is complete.</summary>
         static void CompletePoem(TestWorld world)
         {
@@ -60,13 +69,13 @@ namespace Tests
             Assert.DoesNotContain("Oeps!", Screen(world));
 
             CompleteFirstPoem(world);
-            Play(world, "tap Schatkist", "wait 10",
-                "drag \"alles/woord (WordInList)\" \"Dan klinkt het gedicht./klinkt (WordIsSlot)\"",
-                "drag \"alles/huis (WordInList)\" \"Elk woord zoekt zijn plek,/Elk (WordIsSlot)\"",
-                "tap \"Elk (MyPoemSlotted)\"", "type InputField \"Mijn lied\"");
+            Play(world, "tap Schatkist", "wait 10");
+            Play(world, "drag \"panel type alles/woord (WordInList)\" " + Slot(world, 2, 1));
+            Play(world, "drag \"panel type alles/huis (WordInList)\" " + Slot(world, 0, 0));
+            Play(world, "tap " + Slot(world, 0, 0), "type InputField \"Mijn lied\"");
             string screen = Screen(world);
-            Assert.Contains("klinkt (MyPoemSlotted)/Text: \"woord\"", screen);
-            Assert.DoesNotContain("Elk (MyPoemSlotted)", screen);
+            Assert.Contains("(MyPoemSlotted)/Text: \"woord\"", screen);
+            Assert.DoesNotContain("(MyPoemSlotted)/Text: \"huis\"", screen);
             string saved = File.ReadAllText(world.File("progress/NL__0__myPoem.progress"));
             Assert.Contains("\"customTitle\":\"Mijn lied\"", saved);
             Assert.Contains("\"word\":\"woord\",\"wordPos\":[{\"row\":2,\"word\":2}]", saved);
@@ -75,7 +84,7 @@ namespace Tests
             world.Load();
             Play(world, "wait 3", "tap Schatkist", "wait 10");
             screen = Screen(world);
-            Assert.Contains("klinkt (MyPoemSlotted)/Text: \"woord\"", screen);
+            Assert.Contains("(MyPoemSlotted)/Text: \"woord\"", screen);
             Assert.Contains("InputField [input \"Mijn lied\"]", screen);
             Play(world, "tap Wissen", "wait 1");
             Assert.DoesNotContain("MyPoemSlotted", Screen(world));
@@ -88,8 +97,9 @@ namespace Tests
         {
             using TestWorld world = StartAtMenu();
             CompleteFirstPoem(world);
-            Play(world, "tap Schatkist", "wait 10", "drag \"alles/woord (WordInList)\" \"Elk woord zoekt zijn plek,/Elk (WordIsSlot)\"");
-            Assert.Contains("Spel/Wissen [button]", Screen(world));
+            Play(world, "tap Schatkist", "wait 10");
+            Play(world, "drag \"panel type alles/woord (WordInList)\" " + Slot(world, 0, 0));
+            Assert.Contains("(MyPoemSlotted)/Text: \"woord\"", Screen(world));
 
             Play(world, "tap Opslaan");
             string saving = Screen(world);

@@ -71,8 +71,8 @@ public class GameProgressDataUtil
 		// The poem is complete when the list is empty after this move.
 		bool poemComplete = data.wordsInList.Count == 0;
 		
-		// Passes the live combo list, not a copy, so later changes to data show through the step.
-		GameProgressStep changeStep = new GameProgressStep(data.currentCombo, poemComplete);
+		// Passes a copy of the combo, so clearing it later does not change a step still being shown.
+		GameProgressStep changeStep = new GameProgressStep(new List<GameProgressData.WordDef>(data.currentCombo), poemComplete);
 		
 		return changeStep;
 	}
