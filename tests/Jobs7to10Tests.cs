@@ -54,8 +54,8 @@ namespace Tests
         /// <summary>The first poem played to its end from the menu (tutorial slides clicked away).</summary>
         static void CompleteFirstPoem(TestWorld world)
         {
-            string dbg = Play(world, "tap \"Gedicht 1\"", "wait 3", "tap Volgende", "tap Volgende", "tap Volgende", "wait 3");
-            try { CompletePoem(world); } catch (System.Exception e) { throw new System.Exception(e.ToString()); }
+            Play(world, "tap \"Gedicht 1\"", "wait 3", "tap Volgende", "tap Volgende", "tap Volgende", "wait 3");
+            CompletePoem(world);
             Play(world, "wait 12", "tap TerugNaarMenu", "wait 3");
         }
 
