@@ -3,7 +3,6 @@
 // deletes the folders.
 using System;
 using System.IO;
-using System.Reflection;
 using Host;
 using UnityEngine;
 
@@ -32,7 +31,6 @@ namespace Tests
         /// Load a scene afterwards.</summary>
         public void Relaunch()
         {
-            ClearGameSingletons();
             Session = new HostSession(PersistentPath, DataPath, Path.Combine(DataPath, "StreamingAssets"));
         }
 
@@ -53,18 +51,6 @@ namespace Tests
         public string File(string relativePath)
         {
             return Path.Combine(PersistentPath, relativePath);
-        }
-
-        /// <summary>A new process starts with the game's static singletons unset (UserActionLogger only takes
-        /// Instance while it is null).</summary>
-        static void ClearGameSingletons()
-        {
-            foreach (Type type in typeof(GameManagerZaldetor).Assembly.GetTypes())
-            {
-                if (type.ContainsGenericParameters) continue;
-                PropertyInfo p = type.GetProperty("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
-                if (p != null && p.SetMethod != null && !p.PropertyType.IsValueType) p.SetValue(null, null);
-            }
         }
 
         public void Dispose()

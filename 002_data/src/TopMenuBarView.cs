@@ -181,6 +181,7 @@ public class TopMenuBarView : MonoBehaviour
 
         ClosePauseMenu();
 
+        PauseButton.gameObject.SetActive(true);
         ScoreText.gameObject.SetActive(true);
         scoreTextLabel.show();
         ScoreViewController.Instance.UpdateScoreDisplay();
