@@ -143,7 +143,7 @@ namespace Host
 
         public static readonly string Help =
             "commands: show | show NAME | tap NAME | tap X Y | hold NAME SECONDS | drag NAME TARGET | drag NAME X Y | key KEYCODE | type NAME TEXT | " +
-            "wait SECONDS | screen W H | pinch FACTOR | quit   (NAME: object name or path; quote names with spaces)";
+            "wait SECONDS | screen W H | pinch FACTOR | background | foreground | quit   (NAME: object name or path; quote names with spaces)";
 
         /// <summary>Runs one command line and returns what it did (or why it could not), followed by the
         /// errors and exceptions the game logged meanwhile.</summary>
@@ -177,6 +177,8 @@ namespace Host
                 case "wait": return Wait(args);
                 case "screen": return ScreenSize(args);
                 case "pinch": return Pinch(args);
+                case "background": return AppPause(args, true);
+                case "foreground": return AppPause(args, false);
                 case "type": return TypeText(args);
                 case "quit": return Quit();
                 case "help": return Help;
@@ -222,6 +224,15 @@ namespace Host
             Guard(() => input.onEndEdit.Invoke(input.text));
             Frames(SettleFrames);
             return "typed \"" + args[1] + "\" into " + PathOf(input.gameObject);
+        }
+
+        /// <summary>The device sends the app to the background or brings it back: OnApplicationPause on every script.</summary>
+        string AppPause(List<string> args, bool paused)
+        {
+            if (args.Count != 0) return "usage: background | foreground";
+            Guard(() => EngineLoop.Pause(paused));
+            Frames(SettleFrames);
+            return paused ? "the app went to the background" : "the app came back to the foreground";
         }
 
         string Quit()
@@ -346,12 +357,38 @@ namespace Host
                 used = 2;
                 return true;
             }
-            go = Resolve(args[0], out what);
-            if (go == null) return false;
-            pos = Centre(go);
-            what = PathOf(go) + string.Format(CultureInfo.InvariantCulture, " at ({0:0}, {1:0})", pos.x, pos.y);
+            GameObject named = Resolve(args[0], out what);
+            if (named == null) return false;
+            pos = VisiblePoint(named);
+            go = PointerInput.Raycast(pos);
+            what = PathOf(named) + string.Format(CultureInfo.InvariantCulture, " at ({0:0}, {1:0})", pos.x, pos.y);
+            if (!IsOrUnder(go, named)) what += go != null ? ", reaching " + PathOf(go) + " on top there" : ", reaching nothing there";
             used = 1;
             return true;
+        }
+
+        static bool IsOrUnder(GameObject hit, GameObject named)
+        {
+            for (Transform t = hit == null ? null : hit.transform; t != null; t = t.parent)
+                if (t == named.transform) return true;
+            return false;
+        }
+
+        /// <summary>Where a finger would touch the object: its centre, else the first point of a grid over its rect
+        /// where it (or a child) lies on top; the centre when it is covered everywhere.</summary>
+        static Vector2 VisiblePoint(GameObject go)
+        {
+            Vector2 centre = Centre(go);
+            if (!(go.transform is RectTransform rt) || IsOrUnder(PointerInput.Raycast(centre), go)) return centre;
+            var c = new Vector3[4];
+            rt.GetWorldCorners(c);
+            for (int i = 1; i < 8; i++)
+                for (int j = 1; j < 8; j++)
+                {
+                    var p = new Vector2(Mathf.Lerp(c[0].x, c[2].x, i / 8f), Mathf.Lerp(c[0].y, c[2].y, j / 8f));
+                    if (IsOrUnder(PointerInput.Raycast(p), go)) return p;
+                }
+            return centre;
         }
 
         // ---------------------------------------------------------------- objects by name

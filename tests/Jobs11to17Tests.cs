@@ -102,8 +102,8 @@ namespace Tests
         {
             using var world = new TestWorld("dutch");
             PlayPoem(world);
-            EngineLoop.Pause(true);
-            EngineLoop.Pause(false);
+            world.Session.Execute("background");
+            world.Session.Execute("foreground");
             world.Session.Execute("quit");
 
             UserStats stats = JsonUtility.FromJson<UserStats>(File.ReadAllText(world.File("logs/UserStats.json")));

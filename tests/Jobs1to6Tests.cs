@@ -102,30 +102,31 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_Play_TutorialSlides_StarSlots_WordsByClass_ComboScores_WrongWordClearsIt()
+        public void Job4_Play_GermanTutorialSlides_StarSlots_WordsByClass_ComboScores_WrongWordClearsIt()
         {
-            using var world = new TestWorld("dutch");
+            using var world = new TestWorld("german");
             world.Load();
             string tutorial = Run(world, "wait 5", "tap Overslaan", "wait 3", "tap \"Gedicht 1\"", "wait 2", "show");
-            Assert.Contains("Dia 1: \"Sleep elk woord", tutorial);
-            Assert.Contains("Dia 2", Run(world, "tap Volgende", "show"));
-            Assert.Contains("Dia 1", Run(world, "tap Vorige", "show"));
+            Assert.Contains("Folie 1: \"Ziehe jedes Wort", tutorial);
+            Assert.DoesNotContain("Dia 1", tutorial);                // only the language played
+            Assert.Contains("Folie 2", Run(world, "tap Volgende", "show"));
+            Assert.Contains("Folie 1", Run(world, "tap Vorige", "show"));
             string poem = Run(world, "tap Volgende", "tap Volgende", "tap Volgende", "wait 3", "show");
             Assert.DoesNotContain("Uitleg/Volgende [button]", poem);
-            Assert.Contains("plek,/woord (WordIsSlot)/Text: \"*****\"", poem);
-            Assert.Contains("panel type zelfstandigNaamwoord/woord (WordInList)", poem);
-            Assert.Contains("panel type werkwoord/zoekt (WordInList)", poem);
+            Assert.Contains("Platz,/Wort (WordIsSlot)/Text: \"****\"", poem);
+            Assert.Contains("panel type substantiv/Wort (WordInList)", poem);
+            Assert.Contains("panel type verb/sucht (WordInList)", poem);
 
-            Place(world, "woord");
-            string two = Place(world, "zoekt") + Run(world, "show");
-            Assert.Contains("plek,/zoekt (WordInPoemCorrect)/Text: \"zoekt\"", two);
-            Assert.Contains("PuntenFX/woord/Text: \"+1\"", two);     // the combo's second word: +1 over each
+            Place(world, "Wort");
+            string two = Place(world, "sucht") + Run(world, "show");
+            Assert.Contains("Platz,/sucht (WordInPoemCorrect)/Text: \"sucht\"", two);
+            Assert.Contains("PuntenFX/Wort/Text: \"+1\"", two);     // the combo's second word: +1 over each
             Assert.Contains("Munt 3/Text: \"x3\"", two);
             Assert.Contains("Telefoon/Score: \"3\"", two);
 
-            string wrong = Run(world, "drag \"plek (WordInList)\" \"zijn (WordIsSlot)\"", "wait 2", "show");
-            Assert.Contains("zelfstandigNaamwoord/plek (WordInList)", wrong);
-            Assert.Contains("plek,/zijn (WordIsSlot)", wrong);
+            string wrong = Run(world, "drag \"Platz (WordInList)\" \"seinen (WordIsSlot)\"", "wait 2", "show");
+            Assert.Contains("substantiv/Platz (WordInList)", wrong);
+            Assert.Contains("Platz,/seinen (WordIsSlot)", wrong);
             Assert.DoesNotContain("Munt 2", wrong);
         }
 

@@ -163,6 +163,14 @@ namespace Tests
             Assert.Contains("GedichtenLijst/Lijst/Eerste woorden [button]", Screen(world));
             Assert.DoesNotContain("Introductie/", Screen(world));
 
+            // Played from the intro: the pause button (beside the settings button) opens the pause menu, so does Escape.
+            Play(world, "tap \"Eerste woorden\"", "tap Speel", "wait 12", "tap Pauze");
+            Assert.Contains("Pauzemenu/Hervat [button]", Screen(world));
+            Play(world, "tap Hervat");
+            Assert.DoesNotContain("Pauzemenu/", Screen(world));
+            Play(world, "key Escape", "tap Pauzemenu/Menu", "wait 1");
+            Assert.Contains("GedichtenLijst/Lijst/Eerste woorden [button]", Screen(world));
+
             Play(world, "tap Gedichten");
             CompleteFirstPoem(world);
             Play(world, "tap Gedichten", "tap \"Eerste woorden\"", "wait 1");
@@ -178,9 +186,6 @@ namespace Tests
             Assert.Contains("Leesmenu/Stop [button]", reading);
             Play(world, "tap Stop");
             Assert.Contains("Leesmenu/Start [button]", Screen(world));
-
-            Play(world, "tap Leesmenu/Menu", "wait 1", "tap \"Eerste woorden\"", "tap Speel", "wait 12", "key Escape");
-            Assert.Contains("Pauzemenu/Hervat [button]", Screen(world));
         }
     }
 }

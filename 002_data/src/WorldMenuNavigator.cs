@@ -95,6 +95,8 @@ public class WorldMenuNavigator : MonoBehaviour {
 
 	public void LevelIntro_To_LevelSelect() {
 		DisableLevelIntro();
+		// The intro enabled the game view under it; the poem list shows without it.
+		DisableGame();
 		EnableLevelSelect();
 	}
 

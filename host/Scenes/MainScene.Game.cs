@@ -45,36 +45,37 @@ namespace Host
             bar.blackBar.Image(Color.black, false);
             int font = (int)(40 * s);
 
+            // Each button has its own place: any two of them can show at once.
             Button BarButton(string button, float x, string caption, params UnityEngine.Events.UnityAction[] onClick)
             {
-                RectTransform b = Ui(button, rt).Box(0, 1, x * s, -10 * s, 120 * s, 120 * s);
+                RectTransform b = Ui(button, rt).Box(0, 1, x * s, -10 * s, 100 * s, 100 * s);
                 Button result = b.AsButton(new Color(1, 1, 1, 0.15f), onClick);
                 Label("Text", b, caption, font);
                 return result;
             }
 
             bar.MainMenuController = BarButton("Gedichten", 150, "≡", () => topBar.ChangeMainMenu());
-            bar.visualizerInWorldButton = BarButton("VisualisatieWereld", 280, "◐");
+            bar.visualizerInWorldButton = BarButton("VisualisatieWereld", 255, "◐");
             bar.visualizerInWorldButton.Add<VisualisationShowInPoem>();
-            bar.visualizerInGameButton = BarButton("VisualisatieSpel", 280, "◑");
+            bar.visualizerInGameButton = BarButton("VisualisatieSpel", 360, "◑");
             bar.visualizerInGameButton.Add<VisualisationShowInPoem>();
-            bar.wordCategoryTextWorld = Ui("CategorieWereld", rt).Box(0, 1, 280 * s, -130 * s, 120 * s, 30 * s).Text("", (int)(24 * s));
-            bar.wordCategoryTextGame = Ui("CategorieSpel", rt).Box(0, 1, 280 * s, -130 * s, 120 * s, 30 * s).Text("", (int)(24 * s));
+            bar.wordCategoryTextWorld = Ui("CategorieWereld", rt).Box(0, 1, 255 * s, -120 * s, 100 * s, 30 * s).Text("", (int)(24 * s));
+            bar.wordCategoryTextGame = Ui("CategorieSpel", rt).Box(0, 1, 360 * s, -120 * s, 100 * s, 30 * s).Text("", (int)(24 * s));
 
-            bar.scoreTextLabel = ScoreLabel(rt, "ScoreLabel", 420 * s, s, "punten", "Punkte");
-            bar.scoreText = Ui("Score", rt).Box(0, 1, 420 * s, -10 * s, 200 * s, 80 * s).Text("0", (int)(56 * s));
-            bar.totalScoreTextLabel = ScoreLabel(rt, "TotaalLabel", 640 * s, s, "totaal", "gesamt");
-            bar.totalScoreText = Ui("TotaalScore", rt).Box(0, 1, 640 * s, -10 * s, 200 * s, 80 * s).Text("0", (int)(56 * s));
+            bar.scoreTextLabel = ScoreLabel(rt, "ScoreLabel", 465 * s, s, "punten", "Punkte");
+            bar.scoreText = Ui("Score", rt).Box(0, 1, 465 * s, -10 * s, 150 * s, 80 * s).Text("0", (int)(56 * s));
+            bar.totalScoreTextLabel = ScoreLabel(rt, "TotaalLabel", 620 * s, s, "totaal", "gesamt");
+            bar.totalScoreText = Ui("TotaalScore", rt).Box(0, 1, 620 * s, -10 * s, 150 * s, 80 * s).Text("0", (int)(56 * s));
 
-            bar.infoButton = BarButton("Info", 840, "i", () => topBar.ToggleInfo());
-            bar.pauseButton = BarButton("Pauze", 960, "II", () => topBar.PauseButtonPressed());
-            bar.settingsButton = BarButton("Instellingen", 960, "⚙", () => topBar.GoSettings());
+            bar.infoButton = BarButton("Info", 770, "i", () => topBar.ToggleInfo());
+            bar.settingsButton = BarButton("Instellingen", 875, "⚙", () => topBar.GoSettings());
+            bar.pauseButton = BarButton("Pauze", 980, "II", () => topBar.PauseButtonPressed());
             return bar;
         }
 
         static ScoreLabel ScoreLabel(RectTransform parent, string name, float x, float s, string dutch, string german)
         {
-            RectTransform rt = Ui(name, parent).Box(0, 1, x, -95 * s, 200 * s, 40 * s);
+            RectTransform rt = Ui(name, parent).Box(0, 1, x, -95 * s, 150 * s, 40 * s);
             var label = rt.Add<ScoreLabel>();
             label.nlLabel = Label("NL", rt, dutch, (int)(30 * s)).gameObject;
             label.deLabel = Label("DE", rt, german, (int)(30 * s)).gameObject;
@@ -316,7 +317,8 @@ namespace Host
             {
                 controller.NL_slides[i] = Ui("Dia " + (i + 1), slides).Centered(0, 100, 960, 600).Text(DutchSlides[i], 56).gameObject;
                 controller.DE_slides[i] = Ui("Folie " + (i + 1), slides).Centered(0, 100, 960, 600).Text(GermanSlides[i], 56).gameObject;
-                controller.NL_slides[i].SetActive(i == 0);
+                // All off: SetSlide switches on the first slide of the language played.
+                controller.NL_slides[i].SetActive(false);
                 controller.DE_slides[i].SetActive(false);
                 RectTransform dot = Ui("Stip " + (i + 1), slideshow).Box(0.5f, 0, (i - 1) * 60, 450, 24, 24);
                 dot.Image(Color.white, false);

@@ -56,7 +56,7 @@ namespace UnityEngine.EventSystems
 
         // ------------------------------------------------------------------ fingers
 
-        /// <summary>A finger goes down on target (the object the host names) at the screen position.</summary>
+        /// <summary>A finger goes down at the screen position on target (what Raycast finds there).</summary>
         public static void Down(GameObject target, Vector2 screenPosition, int pointerId = 0)
         {
             if (s_Pointers.ContainsKey(pointerId)) Up(s_Pointers[pointerId].position, pointerId);
@@ -132,9 +132,6 @@ namespace UnityEngine.EventSystems
             ed.delta = screenPosition - ed.position;
             ed.position = screenPosition;
             GameObject currentOverGo = Raycast(screenPosition);
-            // a tap that stays on the object the host pressed counts as over it, even if another graphic overlaps it
-            if (!ed.dragging && ed.rawPointerPress != null && Contains(ed.rawPointerPress, screenPosition))
-                currentOverGo = ed.rawPointerPress;
             ed.pointerCurrentRaycast = Hit(currentOverGo, screenPosition);
             SetTouch(pointerId, screenPosition, TouchPhase.Ended);
 
@@ -163,15 +160,6 @@ namespace UnityEngine.EventSystems
         static RaycastResult Hit(GameObject go, Vector2 sp)
         {
             return new RaycastResult { gameObject = go, screenPosition = sp, worldPosition = new Vector3(sp.x, sp.y, 0f), worldNormal = new Vector3(0f, 0f, -1f) };
-        }
-
-        static bool Contains(GameObject go, Vector2 sp)
-        {
-            var rt = go == null ? null : go.transform as RectTransform;
-            if (rt == null || rt.lossyScale.x == 0f || rt.lossyScale.y == 0f) return false;
-            Vector3 local = rt.InverseTransformPoint(new Vector3(sp.x, sp.y, 0f));
-            Rect r = rt.rect;
-            return local.x >= r.xMin && local.x <= r.xMax && local.y >= r.yMin && local.y <= r.yMax;
         }
 
         /// <summary>Keeps Input's touch list in step with the fingers (and the mouse with pointer 0).</summary>
