@@ -43,9 +43,21 @@ namespace Tests
         {
             using var world = new TestWorld("dutch");
             world.Load(Scenes.OfflineRenderer);
+            var titles = new System.Collections.Generic.List<string>();
+            Object.FindObjectOfType<VisualisationsOfflineRenderer>().statusReceiver.AddListener((status, title) =>
+            {
+                if (status == VisualisationsOfflineRenderer.Status.NextPoem) titles.Add(title);
+            });
             string report = world.Session.Execute("tap RenderAll") + world.Session.Execute("wait 2");
             Assert.DoesNotContain("EXCEPTION", report);
             Assert.Contains("Finished", TextOf(world, "Status"));
+            Assert.Contains("Eerste woorden", titles);       // each language from its own poem
+            Assert.Contains("Erste Wörter", titles);
+            Assert.Contains("First words", titles);
+            int perRun = titles.Count;
+            report = world.Session.Execute("tap RenderAll") + world.Session.Execute("wait 2");   // and once more
+            Assert.DoesNotContain("EXCEPTION", report);
+            Assert.Equal(2 * perRun, titles.Count);
             string folder = Path.Combine(world.DataPath, "Resources", "PoemVizPreviews");
             foreach (string language in new[] { "Dutch", "German", "English" })
                 foreach (string category in new[] { "woordSoort", "woordLengte" })
@@ -123,12 +135,15 @@ namespace Tests
             using var world = new TestWorld("dutch");
             PlayPoem(world);
             Transform poem = world.Session.Find("Spel/Gedicht").transform;
-            float fit = poem.localScale.x;
-            world.Session.Execute("pinch 1.4");
+            float fit = poem.localScale.x;                   // fitted: both its smallest and its largest scale
+            world.Session.Execute("pinch 3");
             Assert.True(poem.localScale.x > fit * 1.1f);
-            world.Session.Execute("pinch 0.3");
             world.Session.Execute("wait 1");
-            Assert.True(poem.localScale.x >= fit * 0.83f);   // springs back from under its smallest scale
+            Assert.InRange(poem.localScale.x, fit * 0.99f, fit * 1.01f);   // springs back from over its largest scale
+            world.Session.Execute("pinch 0.3");
+            Assert.True(poem.localScale.x < fit * 0.9f);
+            world.Session.Execute("wait 1");
+            Assert.InRange(poem.localScale.x, fit * 0.99f, fit * 1.01f);   // and from under its smallest
 
             world.Session.Execute("screen 1920 1080");
             world.Session.Execute("wait 1");

@@ -98,9 +98,9 @@ namespace Tests
         }
 
         [Fact]
-        public void UsageStats_AreCountedInLogsFiles_AndKeptAcrossLaunches()
+        public void UsageStats_AreCountedInLogsFiles_UnderTheLanguagePlayed_AndKeptAcrossLaunches()
         {
-            using var world = new TestWorld("dutch");
+            using var world = new TestWorld("german");
             world.Load();
             string json = world.File("logs/UserStats.json");
             UserStats Read() => JsonUtility.FromJson<UserStats>(File.ReadAllText(json));
@@ -121,6 +121,8 @@ namespace Tests
             string log = File.ReadAllText(world.File("logs/UserStats.log"));
             Assert.Contains("totalPuzzlesStarted: \t1", log);
             Assert.Contains("totalPuzzlesRestarted: \t2", log);
+            Assert.Contains("appStartCount (NL/DE/EN): \t1 (0/1/0)", log);
+            Assert.Contains("German:\tstartCount=1\trestartCount=2\tcompletedCount=1", log);
 
             world.Relaunch();
             world.Load();

@@ -89,8 +89,16 @@ public class UserActionLogger : MonoBehaviour
             }
             UnityEngine.Debug.Log("UserActionsStats.log:\n" + strStatsLines);
 
-            Stats_StartApp();
             Log_AppActivity_UserActionStats_Start();
+        }
+    }
+
+    void Start()
+    {
+        // Counted here, not in Awake: LanguageManager's Awake (which reads the language) may come after this one's.
+        if (UserActionLogger.Instance == this)
+        {
+            Stats_StartApp();
         }
     }
     void OnApplicationPause(bool pauseStatus)
@@ -198,8 +206,18 @@ public class UserActionLogger : MonoBehaviour
     private void Stats_StartApp()
     {
         this.userStats.appStartCount++;
-        // Only the Dutch counter is raised on start.
-        this.userStats.appStartCountDutch++;
+        switch (LanguageManager.CurrentLanguage)
+        {
+            case Language.Dutch:
+                this.userStats.appStartCountDutch++;
+                break;
+            case Language.German:
+                this.userStats.appStartCountGerman++;
+                break;
+            case Language.English:
+                this.userStats.appStartCountEnglish++;
+                break;
+        }
         SaveUserStatsToDisk();
     }
 

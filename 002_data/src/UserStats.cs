@@ -55,11 +55,19 @@ public class PoemStats
     public PoemInOneLanguageStats englishStats = new PoemInOneLanguageStats();
 
     /// <summary>
-    /// Always returns the Dutch stats, whatever the language.
+    /// The stats of the language the game runs in.
     /// </summary>
     public PoemInOneLanguageStats GetPoemInOneLanguageStats()
     {
-        return this.dutchStats;
+        switch (LanguageManager.CurrentLanguage)
+        {
+            case Language.German:
+                return this.germanStats;
+            case Language.English:
+                return this.englishStats;
+            default:
+                return this.dutchStats;
+        }
     }
 
     public string[] ToStrings()

@@ -96,10 +96,12 @@ public class VisualisationsOfflineRenderer : MonoBehaviour
 
         foreach (MultiLanguagePoemSupplier supplier in suppliers)
         {
+            // Awake parsed only the current language; every language is parsed here.
+            supplier.CreatePoemVOsAndAudioPaths();
             foreach (Language language in possibleLanguages)
             {
-                // The same PoemVO is asked for once per language; the language is only set later,
-                // through LanguageManager in InitSinglePoem.
+                // GetPoemVO gives the poem in the current language, so that language is set first.
+                LanguageManager.CurrentLanguageWithoutSaving = language;
                 PoemVO poemvo = supplier.GetPoemVO();
                 poemVOs.Add(poemvo);
                 poemLanguages.Add(language);

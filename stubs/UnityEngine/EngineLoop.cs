@@ -291,9 +291,10 @@ namespace UnityEngine
                 if (!mb.m_EnableCalled || mb.m_Destroyed || !(mb.m_GameObject.m_Transform is RectTransform rt)) continue;
                 var m = Messaging.FindNoArgs(mb.GetType(), "OnRectTransformDimensionsChange");
                 if (m == null) continue;
-                Vector2 size = rt.rect.size;
-                if (size.x == mb.m_LastRectSize.x && size.y == mb.m_LastRectSize.y) continue;
-                mb.m_LastRectSize = size;
+                // as Unity: any change of the rect (its size, or its place when the pivot moves)
+                Rect rect = rt.rect;
+                if (rect == mb.m_LastRect) continue;
+                mb.m_LastRect = rect;
                 Messaging.Call(m, mb, null);
             }
         }

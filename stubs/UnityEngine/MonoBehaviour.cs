@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         internal bool m_Started;
         internal bool m_StartPending;
-        internal Vector2 m_LastRectSize = new Vector2(float.NaN, float.NaN);
+        internal Rect m_LastRect = new Rect(float.NaN, float.NaN, float.NaN, float.NaN);
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
         public bool useGUILayout { get; set; } = true;
