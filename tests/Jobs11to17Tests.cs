@@ -144,11 +144,11 @@ namespace Tests
             Assert.Equal(-2f, mover.position.x, 2);
             world.Session.Execute("wait 1");
             Assert.Equal(0f, mover.position.x, 1);
-            Assert.True(Quaternion.Angle(Quaternion.identity, rotator.rotation) > 45f);
+            Assert.True(Mathf.Abs(rotator.rotation.w) < 0.92f);   // turned more than 45 degrees: w = cos(angle / 2)
             world.Session.Execute("wait 1");
             Assert.Equal(-2f, mover.position.x, 1);
             world.Session.Execute("wait 0.6");
-            Assert.True(Quaternion.Angle(Quaternion.identity, rotator.rotation) < 10f);
+            Assert.True(Mathf.Abs(rotator.rotation.w) > 0.996f);   // back within 10 degrees
             Assert.Contains("iTween", world.Session.Show());
         }
     }

@@ -80,7 +80,6 @@ namespace UnityEngine
         public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float f) ? f : 0f; }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out Texture t) ? t : null; }
-        public bool HasProperty(string name) { return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Textures.ContainsKey(name); }
 
         public void CopyPropertiesFromMaterial(Material source)
         {
@@ -144,19 +143,6 @@ namespace UnityEngine
             var b = new Bounds(m_Vertices[0], Vector3.zero);
             foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
             m_Bounds = b;
-        }
-
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-            {
-                Vector3 a = m_Vertices[m_Triangles[i]], b = m_Vertices[m_Triangles[i + 1]], c = m_Vertices[m_Triangles[i + 2]];
-                Vector3 f = Vector3.Cross(b - a, c - a);
-                n[m_Triangles[i]] += f; n[m_Triangles[i + 1]] += f; n[m_Triangles[i + 2]] += f;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
         }
 
         internal Mesh Copy()

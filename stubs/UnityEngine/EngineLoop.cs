@@ -151,33 +151,6 @@ namespace UnityEngine
             }
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in s_Objects)
-            {
-                if (go.m_Transform.m_Parent != null || go.m_Destroyed) continue;
-                if (go.m_Transform == t) return i;
-                i++;
-            }
-            return 0;
-        }
-
-        internal static void SetRootIndex(Transform t, int index)
-        {
-            GameObject me = t.m_GameObject;
-            s_Objects.Remove(me);
-            int i = 0;
-            for (int k = 0; k < s_Objects.Count; k++)
-            {
-                GameObject go = s_Objects[k];
-                if (go.m_Transform.m_Parent != null || go.m_Destroyed) continue;
-                if (i == index) { s_Objects.Insert(k, me); return; }
-                i++;
-            }
-            s_Objects.Add(me);
-        }
-
         internal static void AddCoroutine(Coroutine co) { s_Coroutines.Add(co); }
 
         // ---------------------------------------------------------------- lifecycle

@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
         public static void Space(float pixels) { }
 
         internal static void BeginFrame()

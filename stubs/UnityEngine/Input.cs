@@ -39,7 +39,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_KeysHeld = new HashSet<KeyCode>();
         static readonly bool[] s_Mouse = new bool[3];
         static readonly bool[] s_MouseDown = new bool[3];
-        static readonly bool[] s_MouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; private set; }
 
@@ -55,9 +54,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_KeysHeld.Contains(key) || s_KeysDown.Contains(key); }
-        public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_Mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_MouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_MouseUp[button]; }
 
         // ---- host-facing ----
 
@@ -67,13 +64,13 @@ namespace UnityEngine
         /// <summary>Host: a key press; GetKeyDown / GetKey are true during the next frame (GetKeyUp the one after).</summary>
         public static void PressKey(KeyCode key) { s_KeysDown.Add(key); }
 
-        /// <summary>Host: mouse button state; Down / Up flags are true for the next frame.</summary>
+        /// <summary>Host: mouse button state; the Down flag is true for the next frame.</summary>
         public static void SetMouseButton(int button, bool down, Vector2 position)
         {
             mousePosition = new Vector3(position.x, position.y, 0f);
             if (button < 0 || button > 2 || s_Mouse[button] == down) return;
             s_Mouse[button] = down;
-            if (down) s_MouseDown[button] = true; else s_MouseUp[button] = true;
+            if (down) s_MouseDown[button] = true;
         }
 
         /// <summary>End of frame: per-frame flags cleared; a pressed key counts as released the frame after; touches become Stationary.</summary>
@@ -94,7 +91,6 @@ namespace UnityEngine
             foreach (KeyCode k in s_KeysDown) s_KeysUp.Add(k);
             s_KeysDown.Clear();
             s_MouseDown[0] = s_MouseDown[1] = s_MouseDown[2] = false;
-            s_MouseUp[0] = s_MouseUp[1] = s_MouseUp[2] = false;
         }
 
         internal static void ResetState()
@@ -103,7 +99,7 @@ namespace UnityEngine
             s_KeysDown.Clear();
             s_KeysUp.Clear();
             s_KeysHeld.Clear();
-            for (int i = 0; i < 3; i++) s_Mouse[i] = s_MouseDown[i] = s_MouseUp[i] = false;
+            for (int i = 0; i < 3; i++) s_Mouse[i] = s_MouseDown[i] = false;
             mousePosition = Vector3.zero;
         }
     }

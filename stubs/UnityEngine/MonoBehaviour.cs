@@ -8,7 +8,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Started;
-        internal bool m_StartPending;
         internal Vector2 m_LastRectSize = new Vector2(float.NaN, float.NaN);
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 

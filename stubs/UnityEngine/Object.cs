@@ -19,8 +19,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() { return m_InstanceId; }
-
         /// <summary>A copy of an asset object (material, mesh, texture...): fields shallow-copied, new identity.</summary>
         internal Object CloneAsset()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Random (seedable, simulated).
+// Stand-in for the Unity engine: Random.
 using System;
 
 namespace UnityEngine
@@ -6,8 +6,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_Random = new System.Random();
-
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
 
         public static float value { get { return (float)s_Random.NextDouble(); } }
 

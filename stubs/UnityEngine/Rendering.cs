@@ -13,6 +13,5 @@ namespace UnityEngine
         public int depth { get; set; }
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
-        public void Release() { }
     }
 }

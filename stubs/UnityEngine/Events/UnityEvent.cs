@@ -22,8 +22,6 @@ namespace UnityEngine.Events
             if (i >= 0) listeners.RemoveAt(i);
         }
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         protected Delegate[] Snapshot() { return listeners.ToArray(); }
     }
 

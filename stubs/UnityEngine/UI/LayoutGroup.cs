@@ -108,7 +108,6 @@ namespace UnityEngine.UI
         protected override void OnEnable() { base.OnEnable(); SetDirty(); }
         protected override void OnDisable() { SetDirty(); base.OnDisable(); }
         protected override void OnRectTransformDimensionsChange() { base.OnRectTransformDimensionsChange(); SetDirty(); }
-        protected virtual void OnTransformChildrenChanged() { SetDirty(); }
 
         protected void SetProperty<T>(ref T currentValue, T newValue)
         {

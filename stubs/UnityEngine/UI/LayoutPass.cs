@@ -22,15 +22,6 @@ namespace UnityEngine.UI
             foreach (RectTransform root in roots) Rebuild(root);
         }
 
-        /// <summary>Lays out the layout root above this rect (or the rect itself) now.</summary>
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-            if (layoutRoot == null) return;
-            RectTransform root = layoutRoot;
-            while (root.parent is RectTransform p && Has<ILayoutGroup>(p)) root = p;
-            Rebuild(root);
-        }
-
         /// <summary>The stand-in lays out every frame, so a rebuild request needs no bookkeeping.</summary>
         public static void MarkLayoutForRebuild(RectTransform rect) { }
 
