@@ -51,7 +51,6 @@ namespace UnityEngine
     {
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
         /// <summary>Host: a blank placeholder material (white).</summary>
         public Material(string name) : this(Shader.Find("Standard")) { this.name = name; }
@@ -72,14 +71,11 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
         public Color GetColor(string name) { return m_Colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
         public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float f) ? f : 0f; }
-        public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-        public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out Texture t) ? t : null; }
 
         public void CopyPropertiesFromMaterial(Material source)
         {
@@ -87,7 +83,6 @@ namespace UnityEngine
             renderQueue = source.renderQueue;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
             m_Floats = new Dictionary<string, float>(source.m_Floats);
-            m_Textures = new Dictionary<string, Texture>(source.m_Textures);
         }
     }
 
@@ -95,8 +90,6 @@ namespace UnityEngine
     {
         Vector3[] m_Vertices = new Vector3[0];
         int[] m_Triangles = new int[0];
-        Vector3[] m_Normals = new Vector3[0];
-        Vector2[] m_UV = new Vector2[0];
         Color[] m_Colors = new Color[0];
         Bounds m_Bounds;
 
@@ -121,8 +114,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
-        public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
         public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value == null ? new Color[0] : (Color[])value.Clone(); } }
         public int vertexCount { get { return m_Vertices.Length; } }
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
@@ -131,8 +122,6 @@ namespace UnityEngine
         {
             m_Vertices = new Vector3[0];
             m_Triangles = new int[0];
-            m_Normals = new Vector3[0];
-            m_UV = new Vector2[0];
             m_Colors = new Color[0];
             m_Bounds = default(Bounds);
         }
@@ -163,8 +152,5 @@ namespace UnityEngine
         }
 
         public float length { get; }
-        public int frequency { get { return 44100; } }
-        public int channels { get { return 1; } }
-        public int samples { get { return (int)(length * frequency); } }
     }
 }

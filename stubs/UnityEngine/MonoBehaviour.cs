@@ -11,8 +11,6 @@ namespace UnityEngine
         internal Vector2 m_LastRectSize = new Vector2(float.NaN, float.NaN);
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)

@@ -9,12 +9,9 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier { get { return "stand-in-" + Environment.MachineName; } }
         public static string deviceModel { get { return "Stand-in device"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
         public static int processorFrequency { get { return 0; } }
-        public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
-        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine.EventSystems
         public Vector3 worldNormal;
         public Vector2 screenPosition;
 
-        public bool isValid { get { return gameObject != null; } }
         public override string ToString() { return gameObject == null ? "(no hit)" : "Name: " + gameObject.name + " at " + screenPosition; }
     }
 

@@ -101,7 +101,6 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single) EngineLoop.DestroySceneObjects();
             s_Active = name;
-            Time.LevelLoaded();
             EngineLoop.Deferred(s_Builders[name]);
         }
 

@@ -74,7 +74,6 @@ namespace UnityEngine.UI
 
         protected Selectable() { }
 
-        public Transition transition { get { return m_Transition; } set { if (m_Transition == value) return; m_Transition = value; OnSetProperty(); } }
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
 
         public SpriteState spriteState
