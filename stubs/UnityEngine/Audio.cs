@@ -34,9 +34,5 @@ namespace UnityEngine
         {
             m_Playing = false;
         }
-
-        /// <summary>Fire and forget: the sound is not tracked by isPlaying, as in Unity.</summary>
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -35,12 +35,8 @@ namespace UnityEngine
     {
         static Touch[] s_Touches = new Touch[0];
         static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();   // pressed this frame
-        static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();     // released this frame
-        static readonly HashSet<KeyCode> s_KeysHeld = new HashSet<KeyCode>();
         static readonly bool[] s_Mouse = new bool[3];
         static readonly bool[] s_MouseDown = new bool[3];
-
-        public static Vector3 mousePosition { get; private set; }
 
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
@@ -52,8 +48,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_KeysHeld.Contains(key) || s_KeysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_MouseDown[button]; }
 
         // ---- host-facing ----
@@ -61,19 +55,18 @@ namespace UnityEngine
         /// <summary>Host: the touches currently on the screen (kept until changed).</summary>
         public static void SetTouches(params Touch[] touches) { s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
 
-        /// <summary>Host: a key press; GetKeyDown / GetKey are true during the next frame (GetKeyUp the one after).</summary>
+        /// <summary>Host: a key press; GetKeyDown is true during the next frame.</summary>
         public static void PressKey(KeyCode key) { s_KeysDown.Add(key); }
 
         /// <summary>Host: mouse button state; the Down flag is true for the next frame.</summary>
-        public static void SetMouseButton(int button, bool down, Vector2 position)
+        public static void SetMouseButton(int button, bool down)
         {
-            mousePosition = new Vector3(position.x, position.y, 0f);
             if (button < 0 || button > 2 || s_Mouse[button] == down) return;
             s_Mouse[button] = down;
             if (down) s_MouseDown[button] = true;
         }
 
-        /// <summary>End of frame: per-frame flags cleared; a pressed key counts as released the frame after; touches become Stationary.</summary>
+        /// <summary>End of frame: per-frame flags cleared; touches become Stationary.</summary>
         internal static void EndFrame()
         {
             // as on a device: Began / Moved last one frame, Ended / Canceled touches are gone the frame after
@@ -87,8 +80,6 @@ namespace UnityEngine
                 kept.Add(n);
             }
             s_Touches = kept.ToArray();
-            s_KeysUp.Clear();
-            foreach (KeyCode k in s_KeysDown) s_KeysUp.Add(k);
             s_KeysDown.Clear();
             s_MouseDown[0] = s_MouseDown[1] = s_MouseDown[2] = false;
         }
@@ -97,10 +88,7 @@ namespace UnityEngine
         {
             s_Touches = new Touch[0];
             s_KeysDown.Clear();
-            s_KeysUp.Clear();
-            s_KeysHeld.Clear();
             for (int i = 0; i < 3; i++) s_Mouse[i] = s_MouseDown[i] = false;
-            mousePosition = Vector3.zero;
         }
     }
 }

@@ -28,39 +28,6 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            object r = Messaging.Invoke(this, methodName, value, out bool found);
-            if (!found || !(r is IEnumerator e))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            var co = StartCoroutine(e);
-            if (co != null) co.m_MethodName = methodName;
-            return co;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine == null) return;
-            routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-                if (c.m_Root == routine) c.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-                if (c.m_MethodName == methodName) c.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop();

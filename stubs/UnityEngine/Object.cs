@@ -56,14 +56,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj)) return;
-            EngineLoop.DestroyNow(obj, true);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             if (IsNull(target)) return;

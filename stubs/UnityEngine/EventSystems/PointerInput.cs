@@ -192,7 +192,7 @@ namespace UnityEngine.EventSystems
             touch.deltaTime = Time.deltaTime;
             if (index >= 0) touches[index] = touch; else touches.Add(touch);
             Input.SetTouches(touches.ToArray());
-            if (pointerId == 0) Input.SetMouseButton(0, phase != TouchPhase.Ended, position);
+            if (pointerId == 0) Input.SetMouseButton(0, phase != TouchPhase.Ended);
         }
 
         // ------------------------------------------------------------------ ExecuteEvents (as Unity)

@@ -8,19 +8,13 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>Shared listener list; Invoke calls a snapshot so listeners may add/remove while invoked.</summary>
+    /// <summary>Shared listener list; Invoke calls a snapshot so listeners may be added while invoked.</summary>
     [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
-
-        protected void Remove(Delegate d)
-        {
-            int i = listeners.LastIndexOf(d);
-            if (i >= 0) listeners.RemoveAt(i);
-        }
 
         protected Delegate[] Snapshot() { return listeners.ToArray(); }
     }
@@ -29,7 +23,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke()
         {
             foreach (var d in Snapshot()) ((UnityAction)d)();
@@ -40,7 +33,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
@@ -51,7 +43,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1)
         {
             foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);

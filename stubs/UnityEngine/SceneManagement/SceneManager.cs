@@ -11,12 +11,10 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         readonly string m_Name;
-        readonly int m_BuildIndex;
 
-        internal Scene(string name, int buildIndex) { m_Name = name; m_BuildIndex = buildIndex; }
+        internal Scene(string name) { m_Name = name; }
 
         public string name { get { return m_Name; } }
-        public int buildIndex { get { return m_BuildIndex; } }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_Name == b.m_Name; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Name != b.m_Name; }
@@ -27,7 +25,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
-        static readonly List<string> s_Order = new List<string>();
         static string s_Active;
         static string s_PendingName;
         static LoadSceneMode s_PendingMode;
@@ -37,11 +34,10 @@ namespace UnityEngine.SceneManagement
         /// <summary>Host: the builder creates the scene's objects when the scene loads.</summary>
         public static void RegisterScene(string name, Action builder)
         {
-            if (!s_Builders.ContainsKey(name)) s_Order.Add(name);
             s_Builders[name] = builder;
         }
 
-        public static Scene GetActiveScene() { return new Scene(s_Active ?? "", s_Active == null ? -1 : s_Order.IndexOf(s_Active)); }
+        public static Scene GetActiveScene() { return new Scene(s_Active ?? ""); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
