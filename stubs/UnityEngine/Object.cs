@@ -19,8 +19,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() { return m_InstanceId; }
-
         /// <summary>A copy of an asset object (material, mesh, texture...): fields shallow-copied, new identity.</summary>
         internal Object CloneAsset()
         {
@@ -56,14 +54,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             EngineLoop.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj)) return;
-            EngineLoop.DestroyNow(obj, true);
         }
 
         public static void DontDestroyOnLoad(Object target)
