@@ -103,7 +103,9 @@ namespace Tests
                 Assert.All(words, w => Assert.True(w.wordType != WoordSoort.UNDEFINED, id + "_" + suffix + ": undefined word class of \"" + w.Word + "\""));
                 Assert.NotEmpty(poem.getAllMyPoemWords());
             }
-            // UserActionLogger counts plays by this id; an unknown id would throw on every puzzle start.
+            // UserActionLogger counts plays by this id (under the language a LanguageManager woke with); an unknown id
+            // would throw on every puzzle start.
+            new GameObject("Taal").AddComponent<LanguageManager>();
             Assert.NotNull(UserStatsUtils.GetPoemInOneLanguageStats(new UserStats(), id));
         }
 
