@@ -27,6 +27,11 @@ namespace Tests
             using var world = new TestWorld(lang: null);
             world.Load(Scenes.LanguageSelect);
             Assert.Contains("Canvas/Deutsch [button]", Run(world, "show"));
+            // Closed before a choice: the next start asks again.
+            world.Relaunch();
+            world.Load(Scenes.LanguageSelect);
+            Assert.Equal(Scenes.LanguageSelect, Scene);
+            Assert.Contains("Canvas/Deutsch [button]", Run(world, "show"));
             Run(world, "tap Deutsch", "wait 2");
             Assert.Equal("german", PlayerPrefs.GetString("lang"));
             Assert.Equal(Scenes.MainGame, Scene);

@@ -186,6 +186,12 @@ namespace Tests
             Assert.Contains("Leesmenu/Stop [button]", reading);
             Play(world, "tap Stop");
             Assert.Contains("Leesmenu/Start [button]", Screen(world));
+            Assert.DoesNotContain("Telefoon/Instellingen [button]", Screen(world));
+            // Back in the menu, the buttons the reading hid show again.
+            Play(world, "tap Leesmenu/Menu", "wait 1");
+            string menu = Screen(world);
+            Assert.Contains("Telefoon/Instellingen [button]", menu);
+            Assert.Contains("Telefoon/Info [button]", menu);
         }
     }
 }

@@ -141,6 +141,7 @@ public class DichterInfoSettings : UIBehaviour
 	protected override void Awake()
 	{
 		base.Awake();
+		TryGetElements();
 	}
 
 	protected override void Start()
@@ -160,8 +161,8 @@ public class DichterInfoSettings : UIBehaviour
 
 	public void DoValidate()
 	{
-		// Each step checks for nulls, so validation can run before TryGetElements has found the
-		// elements.
+		// Each step checks for nulls, so an element that is not found is skipped.
+		TryGetElements();
 		AdjustContent();
 		AdjustColumnSplitPoint();
 		AdjustColumnEdgeInsets();

@@ -84,7 +84,7 @@ public class GameBeginEndAnimator : MonoBehaviour
 	private void WaitABit(){
 		// A dummy 0-to-1 tween used only as a timer; each frame it zooms to fit while no scale
 		// tween is running.
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1, "time", RoundStartAnimationSettings.Instance.BeginDelay, 
+		iTween.ValueTo(gameObject, iTween.Hash("name", CANVAS_TWEEN, "from", 0, "to", 1, "time", RoundStartAnimationSettings.Instance.BeginDelay, 
 			"onupdate", "nullfunc", "oncomplete", "DoShowTitleTween"));
 		
 		PoemSizeController.Instance.ZoomToFit ();

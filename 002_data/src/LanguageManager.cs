@@ -97,10 +97,10 @@ public class LanguageManager : MonoBehaviour
         const string PREF_KEY = "lang";
 
         // load saved language, IF NONE SAVED, LOAD LANGUAGE SELECT
-        if (PlayerPrefs.GetString(PREF_KEY) != null)
+        if (PlayerPrefs.HasKey(PREF_KEY))
         {
-            // Only the exact lowercase "dutch" selects Dutch; any other stored value, including
-            // none, falls back to German, and English is never chosen here.
+            // Only the exact lowercase "dutch" selects Dutch; any other stored value falls back to
+            // German, and English is never chosen here.
             if (PlayerPrefs.GetString(PREF_KEY).Equals("dutch"))
             {
                 currentLanguage = Language.Dutch;
@@ -112,6 +112,8 @@ public class LanguageManager : MonoBehaviour
         }
         else
         {
+            // Asked as the language buttons ask, so the choice shows and is not skipped again.
+            PlayerPrefs.SetInt("wantToSelectLang", 1);
             SceneManager.LoadScene("LanguageSelect");
             // show select language menu
         }

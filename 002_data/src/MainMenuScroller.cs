@@ -70,7 +70,7 @@ public class MainMenuScroller : MonoBehaviour {
     }
 	private void toggleAnimating() {
 		Debug.Log("toggleAnimating");
-		this.isAnimating=!this.isAnimating;
+		this.isAnimating = false;
 	}
     
 }

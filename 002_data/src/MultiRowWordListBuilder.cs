@@ -225,7 +225,12 @@ public class MultiRowWordListBuilder : MonoBehaviour
         }
         
         // Rebuilds the words already in the poem under completedWordsContainer, restoring each
-        // word's slot before Init so it lands in its place.
+        // word's slot before Init so it lands in its place; the previous build's containers go.
+        foreach (Transform oldContainer in completedWordsContainer.transform)
+        {
+            PoemToContainers.Instance.WordsInPoem.Remove(oldContainer.gameObject);
+            Destroy(oldContainer.gameObject);
+        }
         foreach (WordVO wordVO in wordsForMyPoem)
         {
             if (!removedWords.Contains(wordVO))
@@ -239,8 +244,7 @@ public class MultiRowWordListBuilder : MonoBehaviour
                 wordData.slotObj = wordVO.poemSlot;
                 wordData.Init(poemVO, wordVO, wordDataStatus);
                 wordContainerGameObject.GetRectTransform().localScale = new Vector2(1, 1);
-                // Registered here so the poem side tracks these containers; rebuilds add new
-                // entries each time.
+                // Registered here so the poem side tracks these containers.
                 PoemToContainers.Instance.WordsInPoem.Add(wordContainerGameObject);
             }
         }

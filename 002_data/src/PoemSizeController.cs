@@ -63,6 +63,12 @@ public class PoemSizeController : MonoBehaviour
         lastContinuousTouchById.Clear();
         StopAutoMovement();
         StopScaleAndPositionTween();
+        // A drag or pinch cut off here releases the shared block it held.
+        if (SingleTouchInteractonController.IsBlockedBy(SingleTouchInteractonController.BlockSource.Mover) ||
+            SingleTouchInteractonController.IsBlockedBy(SingleTouchInteractonController.BlockSource.Zoomer))
+        {
+            SingleTouchInteractonController.Free();
+        }
     }
 
     protected static readonly Vector2 NULL_TOUCH_POS = new Vector2(-1111, -2222);
@@ -119,16 +125,16 @@ public class PoemSizeController : MonoBehaviour
         {
             var poemTouches = new List<Touch>();
             // A touch that begins outside the poem or outside the free area is dropped, but one
-            // already in progress is kept even if it has slid out, so a drag or pinch never loses
+            // this gesture tracks is kept even if it has slid out, so a drag or pinch never loses
             // a finger mid-gesture.
-            if ((poemBounds.Contains(t0.position) && availableArea.Contains(t0.position)) || t0.phase != TouchPhase.Began)
+            if ((poemBounds.Contains(t0.position) && availableArea.Contains(t0.position) && t0.phase == TouchPhase.Began) || downPosById.ContainsKey(t0.fingerId))
             {
                 poemTouches.Add(t0);
             }
 
             if (c > 1)
             {
-                if ((poemBounds.Contains(t1.position) && availableArea.Contains(t1.position)) || t1.phase != TouchPhase.Began)
+                if ((poemBounds.Contains(t1.position) && availableArea.Contains(t1.position) && t1.phase == TouchPhase.Began) || downPosById.ContainsKey(t1.fingerId))
                 {
                     poemTouches.Add(t1);
                 }
@@ -161,16 +167,16 @@ public class PoemSizeController : MonoBehaviour
             // be stored again and the count would stay at one.
             SetDownPos(t1);
         }// Two pointers down and one or both up
-        else if (DownPosCount() == 2 && c == 2 && (t0.phase == TouchPhase.Ended || t1.phase == TouchPhase.Ended))
+        else if (DownPosCount() == 2 && c == 2 && (Lifted(t0) || Lifted(t1)))
         {
-            var ended0 = t0.phase == TouchPhase.Ended;
-            var ended1 = t1.phase == TouchPhase.Ended;
+            var ended0 = Lifted(t0);
+            var ended1 = Lifted(t1);
 
             if (ended0) UnsetDownPos(t0);
             if (ended1) UnsetDownPos(t1);
         }
         // Single pointer down and pointer up
-        else if (DownPosCount() == 1 && c == 1 && t0.phase == TouchPhase.Ended)
+        else if (DownPosCount() == 1 && c == 1 && Lifted(t0))
         {
             UnsetDownPos(t0);
         }
@@ -184,6 +190,14 @@ public class PoemSizeController : MonoBehaviour
         {
             ContinuousZoom(t0, t1);
         }
+    }
+
+    /// <summary>
+    /// A finger lifted or a touch the system cancelled both end the finger's part in the gesture.
+    /// </summary>
+    static bool Lifted(Touch touch)
+    {
+        return touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
     }
 
     protected void SetDownPos(Touch touch)
@@ -307,10 +321,12 @@ public class PoemSizeController : MonoBehaviour
             else if (oldSource == BS_zoo && newSource == BS_mov)
             {
                 // The lifted finger's last position is dropped before StartMoving, so the only
-                // finger still tracked is the one that keeps moving.
+                // finger still tracked is the one that keeps moving. The scale springs back after
+                // StartMoving, which stops running tweens.
                 lastContinuousTouchById.Remove(removedID);
-                StopZooming();
+                CenterPivot();
                 StartMoving();
+                HandleOverAndUnderScale();
             }
             else if (oldSource == BS_zoo && newSource == BS_nth)
             {
@@ -343,12 +359,17 @@ public class PoemSizeController : MonoBehaviour
             i++;
         }
 
-        lastContinuousTouchById[keys[0]] = values[0];
+        // A finger left from a pinch moves on from where it is now, not from where it came down.
+        if (lastContinuousTouchById.ContainsKey(keys[0]))
+        {
+            downPosById[keys[0]] = lastContinuousTouchById[keys[0]];
+        }
+        lastContinuousTouchById[keys[0]] = downPosById[keys[0]];
 
         StopScaleAndPositionTween();
         StopAutoMovement();
-        // The drag offset is measured from the poem position at touch-down, not from the previous
-        // frame.
+        // The drag offset is measured from the poem position when moving starts, not from the
+        // previous frame.
         this.downPosition = root.position;
     }
 
@@ -923,7 +944,7 @@ public class PoemSizeController : MonoBehaviour
 
         if (!tweened)
         {
-            if (scaleChangeFac != 0 && scaleChangeFac != float.NaN)
+            if (scaleChangeFac != 0 && !float.IsNaN(scaleChangeFac))
             {
                 root.localScale *= scaleChangeFac;
             }

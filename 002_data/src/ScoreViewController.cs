@@ -64,8 +64,8 @@ public class ScoreViewController : MonoBehaviour
     IEnumerator CreatePointFX(GameProgressStep gameProgressStep)
     {
         List<GameProgressData.WordDef> combo = gameProgressStep.WordCombo;
-        // Reads combo.Count before the null check below, so a null WordCombo throws here.
-        MultiplierController.Instance.SetMultiplier(combo.Count);
+        // A null WordCombo counts as an empty combo.
+        MultiplierController.Instance.SetMultiplier(combo != null ? combo.Count : 0);
 
         if (combo != null && combo.Count > 0)
         {
@@ -74,17 +74,32 @@ public class ScoreViewController : MonoBehaviour
             Vector3 comboWordCenterPosition = Vector3.zero;
             float maxDistance = 0f;
 
+            // The ripple delays scale against the word of the whole combo farthest from the last
+            // word.
+            for (int i = combo.Count - 1; i >= 0; --i)
+            {
+                if (combo[i] == null || combo[i].word == null)
+                {
+                    continue;
+                }
+                Vector3 wordPosition = GameViewController.Instance.GetGameObjectOfWordInPoem(combo[i]).GetComponent<RectTransform>().position;
+                if (i == combo.Count - 1)
+                {
+                    comboWordCenterPosition = wordPosition;
+                }
+                maxDistance = Mathf.Max(maxDistance, (comboWordCenterPosition - wordPosition).magnitude);
+            }
+
             // Walks from the last combo word to the first; the last word is the centre the ripple
             // delays are measured from.
             for (int i = combo.Count - 1; i >= 0; --i)
             {
-                GameObject pointFX = Instantiate(pointFXPrefab);
                 if (combo[i] == null || combo[i].word == null)
                 {
-					// A missing word ends the whole loop; the popup just instantiated stays
-					// without a parent.
-					break;
+					// A missing word gets no popup; the other words still do.
+					continue;
 				}
+                GameObject pointFX = Instantiate(pointFXPrefab);
                 pointFX.name = combo[i].word;
                 RectTransform pointRect = pointFX.GetComponent<RectTransform>();
                 pointRect.SetParent(scoreFXLayer, false);
@@ -97,11 +112,9 @@ public class ScoreViewController : MonoBehaviour
                     comboWordCenterPosition = pointRect.position;
                 }
                 comboWords[i] = pointRect;
-                maxDistance = Mathf.Max(maxDistance, (comboWordCenterPosition - pointRect.position).magnitude);
-                // maxDistance grows as the loop goes, so it scales against the farthest word seen
-                // so far, not over the whole combo. With one word it is 0 and the delay is forced
-                // to 0 to avoid dividing by zero.
-                float distanceToCenterToDelayPercentage = combo.Count == 1 ? 0 : (1f/maxDistance);
+                // With one word, or all words in one place, maxDistance is 0 and the delay is
+                // forced to 0 to avoid dividing by zero.
+                float distanceToCenterToDelayPercentage = maxDistance == 0 ? 0 : (1f/maxDistance);
 
                 var randomInterval = UnityEngine.Random.Range(0.08f, 0.17f);
                 // Staggers spawns by a random 0.08 to 0.17 s; the popup's Start, and so AnimateUp,

@@ -140,6 +140,10 @@ public class TopMenuBarView : MonoBehaviour
 
         ClosePauseMenu();
 
+        // Poem reading mode hides these; they come back here.
+        SettingsButton.gameObject.SetActive(true);
+        InfoButton.gameObject.SetActive(true);
+        VisualizerToggleWorld.gameObject.SetActive(true);
         ScoreText.gameObject.SetActive(false);
         scoreTextLabel.hide();
 		// SetToLevelSelectMode and the other mode setters call ClosePauseMenu, so every mode
@@ -182,6 +186,9 @@ public class TopMenuBarView : MonoBehaviour
         ClosePauseMenu();
 
         PauseButton.gameObject.SetActive(true);
+        SettingsButton.gameObject.SetActive(true);
+        InfoButton.gameObject.SetActive(true);
+        VisualizerToggleWorld.gameObject.SetActive(true);
         ScoreText.gameObject.SetActive(true);
         scoreTextLabel.show();
         ScoreViewController.Instance.UpdateScoreDisplay();

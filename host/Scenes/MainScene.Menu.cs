@@ -390,32 +390,23 @@ namespace Host
         void BuildPoetPage(RectTransform parent, string writer, IEnumerable<string> titles)
         {
             RectTransform page = Ui("Dichter " + writer, parent);
-            var element = page.Element();
-            var info = page.Add<DichterInfoSettings>();
+            page.Element();
 
             RectTransform left = Ui("Links", page);
             RectTransform photo = Ui("Foto", left).Box(0.5f, 1, 0, -30, 570, 570);
             photo.Image(Color.white, false, Sprite("dichter_" + writer));
-            Text credits = Ui("Credits", left).Box(0.5f, 1, 0, -584, 570, 60).Text("", 43, TextAnchor.UpperLeft, Color.gray);
+            Ui("Credits", left).Box(0.5f, 1, 0, -584, 570, 60).Text("", 43, TextAnchor.UpperLeft, Color.gray);
 
             RectTransform right = Ui("Rechts", page);
             right.Layout<VerticalLayoutGroup>(0, 0, TextAnchor.UpperLeft).childControlHeight = true;
-            Text Part(string name)
+            foreach (string name in new[] { "Naam", "Beschrijving", "GedichtenTitel", "Gedichten" })
             {
                 RectTransform t = Ui(name, right);
                 t.Element();
-                return t.Text("", 72, TextAnchor.UpperLeft, Color.black);
+                t.Text("", 72, TextAnchor.UpperLeft, Color.black);
             }
-
-            info.m_RootLayoutElement = element;
-            info.m_Links = left;
-            info.m_PoetImage = photo;
-            info.m_PoetImageCredits = credits;
-            info.m_Rechts = right;
-            info.m_PoetName = Part("Naam");
-            info.m_PoetContent = Part("Beschrijving");
-            info.m_PoemsTitle = Part("GedichtenTitel");
-            info.m_Poems = Part("Gedichten");
+            // Its Awake finds the columns and texts under it, so it comes after them.
+            var info = page.Add<DichterInfoSettings>();
             info.m_ContentPoetName = writer;
             info.m_ContentPoetDescription = writer + " schreef de gedichten van deze pagina voor Puzzling Poetry.";
             info.m_ContentPoemsTitle = "Gedichten";

@@ -95,6 +95,8 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+
         public static void Save() { if (s_Values != null) Store(); }
 
         /// <summary>Engine reset: the next access rereads the file.</summary>
