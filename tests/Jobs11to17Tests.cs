@@ -127,6 +127,14 @@ namespace Tests
             Assert.True(started >= 0 && started < paused && paused < resumed && resumed < ended, activity);
             Assert.Contains("activeTimeSinceStart=", activity);
             Assert.Contains("totalActiveTime=", activity);
+
+            // Quit while in the background: the time up to the pause is counted once.
+            world.Relaunch();
+            world.Load();
+            world.Session.Execute("background");
+            double atPause = JsonUtility.FromJson<UserStats>(File.ReadAllText(world.File("logs/UserStats.json"))).totalActiveDays;
+            world.Session.Execute("quit");
+            Assert.Equal(atPause, JsonUtility.FromJson<UserStats>(File.ReadAllText(world.File("logs/UserStats.json"))).totalActiveDays);
         }
 
         [Fact]

@@ -32,7 +32,11 @@ namespace Tests
             world.Load(Scenes.LanguageSelect);
             Assert.Equal(Scenes.LanguageSelect, Scene);
             Assert.Contains("Canvas/Deutsch [button]", Run(world, "show"));
-            Run(world, "tap Deutsch", "wait 2");
+            Run(world, "tap Deutsch", "wait 0.5");
+            // The other flags fade; the chosen one stays.
+            Assert.Equal(1f, world.Get<UnityEngine.UI.Image>("Deutsch/Achtergrond").color.a);
+            Assert.True(world.Get<UnityEngine.UI.Image>("Nederlands/Achtergrond").color.a < 0.5f);
+            Run(world, "wait 1.5");
             Assert.Equal("german", PlayerPrefs.GetString("lang"));
             Assert.Equal(Scenes.MainGame, Scene);
             Assert.Contains("\"Geschichte überschlagen\"", Run(world, "show"));

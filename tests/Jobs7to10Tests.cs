@@ -158,6 +158,7 @@ namespace Tests
             Assert.Contains("Introductie/Info/Titel: \"Eerste woorden\"", intro);
             Assert.Contains("Introductie/Info/Schrijver: \"Mira Tessel\"", intro);
             Assert.Contains("Introductie/Knoppen/Luister [button, not interactable]", intro);
+            Assert.Equal(20, world.Get<UnityEngine.UI.VerticalLayoutGroup>("Knoppen").spacing);   // the phone spacing
             Assert.DoesNotContain("Vinkje", intro);
             Play(world, "key Escape");
             Assert.Contains("GedichtenLijst/Lijst/Eerste woorden [button]", Screen(world));

@@ -54,5 +54,6 @@ public class ButtonSizeController : MonoBehaviour
             layoutElement.minWidth = isTablet ? tabletDimensions.x : phoneDimensions.x;
             layoutElement.minHeight = isTablet ? tabletDimensions.y : phoneDimensions.y;
         }
+        buttonGroup.spacing = isTablet ? tabletSpacing : phoneSpacing;
     }
 }

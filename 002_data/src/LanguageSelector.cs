@@ -107,35 +107,40 @@ public class LanguageSelector : MonoBehaviour
 
 	public void SelectDutchSaveAndContinue()
 	{
-		DisableButtons();
+		DisableButtons(dutch);
 	}
 
 	public void SelectGermanSaveAndContinue()
 	{
-		DisableButtons();
+		DisableButtons(german);
 	}
 
 	public void SelectEnglishSaveAndContinue()
 	{
-		DisableButtons();
+		DisableButtons(english);
 	}
 
-	void DisableButtons()
+	void DisableButtons(Button chosen)
 	{
 		dutch.interactable = false;
 		german.interactable = false;
 		english.interactable = false;
 
-		TweenLanguageButtons();
+		TweenLanguageButtons(chosen);
 	}
 
-	void TweenLanguageButtons()
+	void TweenLanguageButtons(Button chosen)
 	{
-		// Only the German and English images fade; the Dutch button is the one moved to the
+		// The images of the other two buttons fade; the chosen button is the one moved to the
 		// centre.
-		imagesToFade = new Image[] { germanImage,  germanBgImage, englishImage, englishBgImage };
+		if (chosen == dutch)
+			imagesToFade = new Image[] { germanImage,  germanBgImage, englishImage, englishBgImage };
+		else if (chosen == german)
+			imagesToFade = new Image[] { dutchImage, dutchBgImage, englishImage, englishBgImage };
+		else
+			imagesToFade = new Image[] { dutchImage, dutchBgImage, germanImage, germanBgImage };
 
-		buttonToCenter = dutch.gameObject.GetComponent<RectTransform>();
+		buttonToCenter = chosen.gameObject.GetComponent<RectTransform>();
 
 		// Fades from opaque white to transparent light grey over 0.4 s, then ButtonToCenter runs.
 		iTween.ValueTo(gameObject, iTween.Hash(

@@ -240,8 +240,7 @@ public class LevelProgress : MonoBehaviour {
         public bool completed;
         public GameProgressData gameProgressData = new GameProgressData();
         /// <summary>
-        /// SetFrom never copies release, so in-memory data keeps "1" and that value is what
-        /// SaveToDisk writes.
+        /// The app version the data was last saved by; new data starts at "1".
         /// </summary>
         public string release = "1";
 
@@ -261,6 +260,7 @@ public class LevelProgress : MonoBehaviour {
             inProgress = source.inProgress;
             highScore = source.highScore;
             completed = source.completed;
+            release = source.release;
             // Cloned so that per-language entries built from one source do not share a
             // GameProgressData.
             gameProgressData = source.gameProgressData.Clone();
@@ -328,11 +328,10 @@ public class LevelProgress : MonoBehaviour {
 
     }
     /// <summary>
-    /// Reads the maximum from dutchJSON whatever the current language is, while the score comes
-    /// from the current language.
+    /// The maximum and the score both come from the current language.
     /// </summary>
     public float CalculateRank() {
-        PoemVO score = new PoemVO(JsonUtility.FromJson<data.json.Poem>(poemSupplier.dutchJSON.text));
+        PoemVO score = poemSupplier.GetPoemVO();
         int currentScore = progressDatas[GameManagerZaldetor.Instance.GetComponent<LanguageManager>().currentLanguage].highScore;
         int maxScore = score.MaximumScore;
         // Example: a high score of 30 and a maximum of 120 give 0.25; a maximum of 0 yields

@@ -51,7 +51,7 @@ public class MultiLanguagePoemSupplier : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Has no English case, so asking for English here throws instead of reading englishJSON.
+	/// A language without a case throws instead of reading a JSON.
 	/// </summary>
 	public void CreatePoemVO(Language language) {
 		var json = string.Empty;
@@ -62,6 +62,10 @@ public class MultiLanguagePoemSupplier : MonoBehaviour {
 
 			case Language.German:
 				json = germanJSON.text;
+				break;
+
+			case Language.English:
+				json = englishJSON.text;
 				break;
 
 			default:
@@ -141,9 +145,8 @@ public class MultiLanguagePoemSupplier : MonoBehaviour {
 
 	public PoemVO GetPoemVO() {
 		var language = GameManagerZaldetor.Instance.GetComponent<LanguageManager>().currentLanguage;
-		// Throws KeyNotFoundException if the current language was never parsed; null is returned
-		// only when a null entry was stored.
-		if (poemVOs[language] != null) {
+		// Null when the current language was never parsed.
+		if (poemVOs.ContainsKey(language) && poemVOs[language] != null) {
 			return poemVOs[language];
 		}
 		else {

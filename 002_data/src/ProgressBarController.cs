@@ -24,7 +24,9 @@ public class ProgressBarController : MonoBehaviour
 
 	void OnEnable()
 	{
-		// Empties the bar each time it is shown, so a reused bar starts from zero.
+		// Empties the bar each time it is shown, so a reused bar starts from zero; the stored
+		// progress follows, so any later value is drawn.
+		progress = 0;
 		bar.anchorMax = new Vector2(0, bar.anchorMax.y);	
 	}
 

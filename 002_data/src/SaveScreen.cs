@@ -81,7 +81,7 @@ public class SaveScreen : MonoBehaviour {
 				}
 			}
 		}
-		snapshot.CaptureAndSaveToAlbum(ImageType.JPG);					// <<< Do the capture & save
+		snapshot.CaptureAndSaveToAlbum(x, y, w, h, ImageType.JPG);		// <<< Do the capture & save of the panel
 
 
 		// The hidden UI is kept off for 0.8 s so the capture is taken without it before it comes

@@ -165,7 +165,9 @@ public class UserActionLogger : MonoBehaviour
     {
         this.timeAtEnd = DateTime.Now;
         string strActivity = string.Empty;
-        if (this.timeAtResume.ToBinary() != 0L)
+        // Quit while paused: the active time up to the pause is already counted.
+        bool paused = this.timeAtPause > this.timeAtResume;
+        if (!paused && this.timeAtResume.ToBinary() != 0L)
         {
             double totalDays = (this.timeAtEnd - this.timeAtResume).TotalDays;
             this.activeDays += totalDays;
@@ -173,7 +175,7 @@ public class UserActionLogger : MonoBehaviour
             SaveUserStatsToDisk();
             strActivity = ACTIVE_TIME_SINCE_RESUME_EQUALS + UserActionLogger.CreateDurationString(totalDays);
         }
-        else if (this.timeAtStart.ToBinary() != 0L)
+        else if (!paused && this.timeAtStart.ToBinary() != 0L)
         {
             double totalDays = (this.timeAtEnd - this.timeAtStart).TotalDays;
             this.activeDays += totalDays;
@@ -260,8 +262,8 @@ public class UserActionLogger : MonoBehaviour
     {
         DateTime now = System.DateTime.Now;
 
-        // hh is a 12-hour clock without AM/PM, so 01:00 and 13:00 print the same.
-        string str2 = new DateTime(now.Ticks).ToString("yyyy-MM-dd hh:mm:ss.fff");
+        // HH is the 24-hour clock, so 01:00 and 13:00 differ.
+        string str2 = new DateTime(now.Ticks).ToString("yyyy-MM-dd HH:mm:ss.fff");
         string textWithTimeStamp = str2 + ": \t" + text;
             
         return textWithTimeStamp;

@@ -45,9 +45,11 @@ public class VisualisationShowInPoem : MonoBehaviour, IPointerDownHandler, IPoin
             return;
         }
 
+        // The press ends and the lock is released even when the button stopped being
+        // interactable meanwhile.
+        downPressing = false;
         if (button.interactable)
         {
-            downPressing = false;
             // A release after a reveal only hides again; it does not also switch the
             // visualisation.
             if (showing)
@@ -58,9 +60,8 @@ public class VisualisationShowInPoem : MonoBehaviour, IPointerDownHandler, IPoin
             {
                 VisualisationSwitchController.Instance.NextVisualisation();
             }
-
-            SingleTouchInteractonController.Free();
         }
+        SingleTouchInteractonController.Free();
     }
 
     void Update()

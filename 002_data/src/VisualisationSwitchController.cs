@@ -65,8 +65,8 @@ public class VisualisationSwitchController : MonoBehaviour {
 	}
 
 	public void InitCurrentVisualizersForLevelIntro(PoemVO poemVO) {
-		woordSoortVisualizer.InitBothFromPoem(poemVO);
-		woordSoortVisualizer.SetBothInvisible();
+		currentVisualizerDuo.InitBothFromPoem(poemVO);
+		currentVisualizerDuo.SetBothInvisible();
 	}
 
 	public void NextVisualisation() {
@@ -94,8 +94,7 @@ public class VisualisationSwitchController : MonoBehaviour {
 			PoemSelectView.Instance.UpdateVisualisations();
 		}
 		else if (TopMenuBarView.Instance.CurrentMode == TopMenuBarView.Mode.LevelIntro) {
-			// In level intro the woordSoort visualizer is rebuilt and hidden whatever category is
-			// now selected.
+			// In level intro the visualizer of the category now selected is rebuilt and hidden.
 			InitCurrentVisualizersForLevelIntro(AppProgress.Instance.currentLevelProgress.poemSupplier.GetPoemVO());
 		}
 	}

@@ -229,6 +229,8 @@ public class VisualisationsOfflineRenderer : MonoBehaviour
 
                 // Encode texture into PNG
                 byte[] bytes = texture.EncodeToPNG();
+                // The texture is made anew each frame, so each one is released once encoded.
+                Destroy(texture);
 
                 // Save it to disk
                 IOUtils.EnsureParentDirectory(writingPath);

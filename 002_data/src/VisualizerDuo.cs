@@ -12,8 +12,8 @@ public class VisualizerDuo : MonoBehaviour {
 	public AbstractBeginToEndVisualizer beginToEndVisualizer;
 	
 	/// <summary>
-	/// These strings name the fade steps; toFadeOut and toFadeIn must be set before the fade
-	/// methods run, or they throw.
+	/// These strings name the fade steps; Awake points toFadeOut and toFadeIn at the duo's
+	/// visualizer.
 	/// </summary>
 	private const String FADE_OUT = "fadeOut";
 	private const String FADE_IN = "fadeIn";
@@ -21,7 +21,10 @@ public class VisualizerDuo : MonoBehaviour {
 	private AbstractVisualizer toFadeOut;
 	private AbstractVisualizer toFadeIn;
 	
-	private void Awake() {}
+	private void Awake() {
+		toFadeOut = beginToEndVisualizer;
+		toFadeIn = beginToEndVisualizer;
+	}
 	
 	public void InitBothFromPoem(PoemVO poemVO) {
 		beginToEndVisualizer.InitFromPoem(poemVO);

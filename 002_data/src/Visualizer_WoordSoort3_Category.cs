@@ -146,18 +146,18 @@ public class Visualizer_WoordSoort3_Category : AbstractCategoryVisualizer {
 			return;
 		}
 
+		float forcedScreenWidth = useForcedScreenWidth ? forcedScreenWidthForOfflineRender : Screen.width;
+		float forcedScreenHeight = useForcedScreenWidth ? forcedScreenHeightForOfflineRender : Screen.height;
+
+		// Showing a chunk adds it back to its quad and hiding removes it; either way every quad is
+		// resized.
 		if( visible ) {
-			// Showing a chunk only adds it back to its quad, while hiding removes it and resizes
-			// every quad.
 			controllersByUniqueChunkID[ uniqueChunkIndex ].AddUniqueChunkID( uniqueChunkIndex );
 		} else {
-			float forcedScreenWidth = useForcedScreenWidth ? forcedScreenWidthForOfflineRender : Screen.width;
-			float forcedScreenHeight = useForcedScreenWidth ? forcedScreenHeightForOfflineRender : Screen.height;
-
 			controllersByUniqueChunkID[ uniqueChunkIndex ].RemoveUniqueChunkID( uniqueChunkIndex );
-			foreach( WoordSoortQuadController controller in this.controllers ) {
-				controller.UpdateSizeAndPosition(forcedScreenWidth, forcedScreenHeight);
-			}
+		}
+		foreach( WoordSoortQuadController controller in this.controllers ) {
+			controller.UpdateSizeAndPosition(forcedScreenWidth, forcedScreenHeight);
 		}
 	}
 
@@ -228,7 +228,7 @@ public class Visualizer_WoordSoort3_Category : AbstractCategoryVisualizer {
 		float maxSizeMargin = dimensionFromHeightPerspective * VisualizerSettings.Instance.MaxWidthPercentage;
 		float maxVerticalSpace = dimensionFromHeightPerspective - this.nonUsePixelsTop;
 		maxVerticalSpace *= 1f - LayoutSettings.Instance.gameIntroLayoutTopMargin - LayoutSettings.Instance.gameIntroLayoutBottomMargin;
-		float requestedRelativeScale = Mathf.Max(maxSizeMargin / width, maxVerticalSpace / height);
+		float requestedRelativeScale = Mathf.Min(maxSizeMargin / width, maxVerticalSpace / height);
 		// In portrait the scale is reduced by width/height, such as 9/16 on a 9:16 screen.
 		if( height > width ) {		// when in portrait mode; reduce the margins
 			requestedRelativeScale = requestedRelativeScale * width / height;

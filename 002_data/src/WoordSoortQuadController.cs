@@ -364,9 +364,8 @@ public class WoordSoortQuadController : MonoBehaviour
         float maxW = width * sizeMultiplier;
         gameObject.transform.localScale = new Vector3(maxW, height, 1f);
 
-        // The pivot is taken as the quad centre, so quad 0 is centred on the left edge and sticks
-        // out by half its width.
-        float posX = leftMostX + maxW * poemWordVizIndex;
+        // The pivot is the quad centre, so quad 0's centre lies half a quad in from the left edge.
+        float posX = leftMostX + maxW * (poemWordVizIndex + 0.5f);
         float posY = 0;
         float z = gameObject.transform.localPosition.z;
         gameObject.transform.localPosition = new Vector3(posX, posY, z);

@@ -347,6 +347,11 @@ public class WordRenderController : MonoBehaviour
                         WordRenderSettings.Instance.slotScaleTweenTime,
                         1.5f);
                 }
+                // Without scale tweens the slot is enlarged at once, and kept so below.
+                if (!scaleTweensEnabled)
+                {
+                    scale = 1.5f;
+                }
 
                 if (wordData.isFilled)
                 {
@@ -392,8 +397,8 @@ public class WordRenderController : MonoBehaviour
                 break;
         }
 
-        // Only the dragging states change scale. Every other status resets it to 1 here, even
-        // during a scale tween.
+        // Only the dragging states, and a snappable slot without scale tweens, change scale.
+        // Every other status resets it to 1 here, even during a scale tween.
         rectTransformComponent.localScale = new Vector2(scale, scale);
     }
 

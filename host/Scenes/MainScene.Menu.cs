@@ -226,7 +226,7 @@ namespace Host
             levelIntro.checkMark = check;
 
             RectTransform group = Ui("Knoppen", rt).Band(0, 400, 40);
-            var layout = group.Layout<VerticalLayoutGroup>(20, 0, TextAnchor.LowerCenter);
+            var layout = group.Layout<VerticalLayoutGroup>(0, 0, TextAnchor.LowerCenter);
             var sizes = group.Add<ButtonSizeController>();
             sizes.buttonGroup = layout;
             // Sizes in this canvas' pixels (1080 wide).

@@ -1,6 +1,6 @@
 // Stand-in for the CaptureAndSave plug-in: takes a picture of the screen and stores it in the device's photo
 // album. Here the album is the folder <Application.persistentDataPath>/Album/ and the picture is a blank frame
-// of the screen's size (there is no renderer), written as <Picture_timestamp>.jpg or .png.
+// of the region's size (there is no renderer), written as <Picture_timestamp>.jpg or .png.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,12 +12,11 @@ public class CaptureAndSave : MonoBehaviour
     /// <summary>The album folder the pictures go into.</summary>
     public static string AlbumPath { get { return Path.Combine(Application.persistentDataPath, "Album"); } }
 
-    /// <summary>Captures the whole screen and saves it to the album.</summary>
-    public void CaptureAndSaveToAlbum(ImageType imageType = ImageType.JPG)
+    /// <summary>Captures the screen region (x, y from the bottom left, w x h pixels) and saves it to the album.</summary>
+    public void CaptureAndSaveToAlbum(int x, int y, int w, int h, ImageType imageType = ImageType.JPG)
     {
-        int w = Screen.width, h = Screen.height;
         var texture = new Texture2D(w, h, TextureFormat.RGB24, false);
-        texture.ReadPixels(new Rect(0, 0, w, h), 0, 0);
+        texture.ReadPixels(new Rect(x, y, w, h), 0, 0);
         texture.Apply();
         byte[] bytes = imageType == ImageType.PNG ? texture.EncodeToPNG() : texture.EncodeToJPG();
 

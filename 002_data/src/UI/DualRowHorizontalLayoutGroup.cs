@@ -230,12 +230,13 @@ namespace UI
                 {
                     i_spacing = spacingVertical;
 
-                    // If less than 2 children, fill second row with minimum of row 1
+                    // If less than 2 children, the only child was measured into row 2; row 1
+                    // gets the same heights
                     if (rectChildren.Count == 1)
                     {
-                        minRow2Height = minRow1Height;
-                        preferredRow2Height = preferredRow1Height;
-                        flexibleRow2Height = flexibleRow1Height;
+                        minRow1Height = minRow2Height;
+                        preferredRow1Height = preferredRow2Height;
+                        flexibleRow1Height = flexibleRow2Height;
                     }
                 }
 
@@ -270,6 +271,8 @@ namespace UI
                 if (height > GetTotalPreferredSize(1) && GetTotalFlexibleSize(1) > 0)
                     extraHeight = (height - GetTotalPreferredSize(1)) / GetTotalFlexibleSize(1);
 
+                float row1Height = 0;
+
 
                 for (int i = 0; i < rectChildren.Count; i++)
                 {
@@ -286,13 +289,13 @@ namespace UI
                     childHeight += flexibleHeight * extraHeight;
 
                     SetChildAlongAxis(child, 1, yPos, childHeight);
+                    row1Height = Mathf.Max(row1Height, childHeight);
 
                     // Every row-one child is placed at the same y; y moves down one row only after
-                    // the last row-one child, using that child's height rather than the tallest in
-                    // the row.
+                    // the last row-one child, by the tallest child in the row.
                     if (i == row2StartIndexPreferred - 1)
                     {
-                        yPos += childHeight + spacingVertical;
+                        yPos += row1Height + spacingVertical;
                     }
                 }
             }
