@@ -156,6 +156,10 @@ namespace Tests
             Assert.Contains("plek,/zoekt (WordInPoemCorrect)", back);
             Assert.DoesNotContain("/woord (WordInList)", back);
             Assert.Contains("Telefoon/Score: \"3\"", back);
+            Place(world, "plek");
+            Place(world, "sleep");
+            // The solved word of the own poem ("woord") is rebuilt once, not once more each move.
+            Assert.Equal(1, world.Session.Find("Voltooide woorden").transform.childCount);
 
             string restarted = Run(world, "tap Pauze", "tap Herstart", "wait 6", "show");
             Assert.Contains("plek,/woord (WordIsSlot)", restarted);
