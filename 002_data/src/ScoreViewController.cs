@@ -73,6 +73,7 @@ public class ScoreViewController : MonoBehaviour
             RectTransform[] comboWords = new RectTransform[combo.Count];
             Vector3 comboWordCenterPosition = Vector3.zero;
             float maxDistance = 0f;
+            Vector3[] wordPositions = new Vector3[combo.Count];
 
             // The ripple delays scale against the word of the whole combo farthest from the last
             // word.
@@ -82,12 +83,12 @@ public class ScoreViewController : MonoBehaviour
                 {
                     continue;
                 }
-                Vector3 wordPosition = GameViewController.Instance.GetGameObjectOfWordInPoem(combo[i]).GetComponent<RectTransform>().position;
+                wordPositions[i] = GameViewController.Instance.GetGameObjectOfWordInPoem(combo[i]).GetComponent<RectTransform>().position;
                 if (i == combo.Count - 1)
                 {
-                    comboWordCenterPosition = wordPosition;
+                    comboWordCenterPosition = wordPositions[i];
                 }
-                maxDistance = Mathf.Max(maxDistance, (comboWordCenterPosition - wordPosition).magnitude);
+                maxDistance = Mathf.Max(maxDistance, (comboWordCenterPosition - wordPositions[i]).magnitude);
             }
 
             // Walks from the last combo word to the first; the last word is the centre the ripple
@@ -103,14 +104,9 @@ public class ScoreViewController : MonoBehaviour
                 pointFX.name = combo[i].word;
                 RectTransform pointRect = pointFX.GetComponent<RectTransform>();
                 pointRect.SetParent(scoreFXLayer, false);
-                GameObject wordInPoem = GameViewController.Instance.GetGameObjectOfWordInPoem(combo[i]);
-                pointRect.position = wordInPoem.GetComponent<RectTransform>().position;
+                pointRect.position = wordPositions[i];
                 fxControllers[i] = pointFX.GetComponent<PointFXController>();
 
-                if (i == combo.Count - 1)
-                {
-                    comboWordCenterPosition = pointRect.position;
-                }
                 comboWords[i] = pointRect;
                 // With one word, or all words in one place, maxDistance is 0 and the delay is
                 // forced to 0 to avoid dividing by zero.
